@@ -1,13 +1,10 @@
 using MultiLang;
-using Sylarel.Digger.ApplyGround;
-using Sylarel.Digger.ApplyEntity;
 using Sylarel.Digger.ToLine;
 using NETUtils;
 using System;
 using System.Linq.Expressions;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Sylarel.Digger.ApplyGround_Segments;
 
 namespace Sylarel.Digger
 {
@@ -50,6 +47,26 @@ namespace Sylarel.Digger
             }
 
             throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// The ground-based definitions among the given ones, in their order.
+        /// </summary>
+        internal static System.Collections.Generic.IEnumerable<ToGround.DiggerDef_ToGround> To_DiggerDef_ToGround(this System.Collections.Generic.IEnumerable<IDiggerDef> defs)
+        {
+            foreach (var def in defs)
+                if (def is ToGround.DiggerDef_ToGround tg)
+                    yield return tg;
+        }
+
+        /// <summary>
+        /// The point-based definitions among the given ones, in their order.
+        /// </summary>
+        internal static System.Collections.Generic.IEnumerable<PntBased.DiggerDef_PntBased> To_DiggerDef_PntBased(this System.Collections.Generic.IEnumerable<IDiggerDef> defs)
+        {
+            foreach (var def in defs)
+                if (def is PntBased.DiggerDef_PntBased pb)
+                    yield return pb;
         }
 
     }

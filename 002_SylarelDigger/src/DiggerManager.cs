@@ -34,6 +34,7 @@ using Sylarel.Core;
 using Sylarel.Interop.Extensions;
 using Sylarel.Workflow.Utils.PropertyGridUtils;
 using NcApi = Sylarel.Interop.NcApi;
+using StringLi = Sylarel.Interop.Extensions.StringLi;
 using NMath = Sylarel.Interop.NMath;
 using CheckEdit = DevExpress.XtraEditors.CheckEdit;
 
@@ -1066,7 +1067,7 @@ namespace Sylarel.Digger
         ref bool changeAll, ref bool stopped, T defFirst, createDef createFunc, out T def, bool acceptSameTypesWithoutAsking)
             where T : IDiggerDef
         {
-            var st = (isClosed ? DigStyle.tooth : DigStyle.simple);
+            var st = (isClosed ? DigStyle.Area : DigStyle.Line);
             if (stopped) { def = default(T); return SylarelResult.ExitSelection; }
             // Every object in one selection must match the open or closed state of the first pick.
             // An object that does not match, or one already in dicSelected, is ignored without any
@@ -1074,8 +1075,8 @@ namespace Sylarel.Digger
             if ((Boolean)pp.IsClosed != isClosed || dicSelected.ContainsKey(objName)) { def = default(T); return SylarelResult.NotDecided; }
 
             IDiggerDef item = prj.FindDef(objName);
-            // If the object has no definition yet, a new one is created with DigStyle.tooth for
-            // areas or simple for lines. The name is read again first, so an unnamed object gets a
+            // If the object has no definition yet, a new one is created with DigStyle.Area for
+            // areas or Line for lines. The name is read again first, so an unnamed object gets a
             // free name written back to it.
             if (item == null)
             {
@@ -1216,7 +1217,7 @@ namespace Sylarel.Digger
 
         public static bool useSelectAll { get; set; }
 
-        internal static List<DiggerPair> SelectDiggerPairsFromSylarel(string message, string selectionQuestion, int maxSelectCount, params DiggerPair[] pairs)
+        internal static List<DiggerPair> SelectDiggerPairsFromSylarel(string message, string selectionQuestion = "", int maxSelectCount = -1, params DiggerPair[] pairs)
         {
 
                 List<DiggerPair> retval = new List<DiggerPair>();

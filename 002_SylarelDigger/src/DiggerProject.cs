@@ -16,6 +16,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using NET = NETUtils.Geometry;
+using NcApi = Sylarel.Interop.NcApi;
 
 namespace Sylarel.Digger
 {
@@ -347,7 +348,7 @@ namespace Sylarel.Digger
                                     }
 
                                     if (Shared.EscPressed) return;
-                                    _3D.Digger3DManager.Manager.ImportLayers(ref dummy1, "", DiggerManager.GetExistingUpdateNCZLayers().ToArray());
+                                    _3D.Digger3DManager.Manager.ImportLayers(ref dummy1, "", DiggerManager.GetExistingUpdateNCZLayers(false).ToArray());
 
                                     if (Shared.EscPressed) return;
                                     // Imports the terrain before any definition, not the reshaped
@@ -1044,7 +1045,7 @@ namespace Sylarel.Digger
                 foreach (var item in defs)
                     defItems[defCount++] = item.ObjName;
 
-                foreach (var objItem in DiggerManager.NC.Sylarel.FindObjects_ObjName(DiggerManager.DefaultObjNameLayers(),
+                foreach (var objItem in DiggerManager.NC.Sylarel.FindObjects_ObjName(DiggerManager.DefaultObjNameLayers(false),
                                                                                     DiggerManager.DefaultObjNameCaseSet(),
                                                                                     items: defItems))
                 {
@@ -1067,7 +1068,7 @@ namespace Sylarel.Digger
             foreach (var item in defs)
                 defItems[defCount++] = item.ObjName;
 
-            return DiggerManager.NC.Sylarel.FindLayerNames_ObjName(DiggerManager.DefaultObjNameLayers(),
+            return DiggerManager.NC.Sylarel.FindLayerNames_ObjName(DiggerManager.DefaultObjNameLayers(false),
                                                                    DiggerManager.DefaultObjNameCaseSet(),
                                                                    items: defItems);
         }

@@ -47,7 +47,7 @@ namespace Sylarel.Digger
             void startWalking()
             {
                 // Registration is delayed by 100 ms and run on the UI thread.
-                Utils.SetTimeout_OnUIThread(() => this.nc.CWalker.SetExtraWalker(this), 100, true);
+                NETUtils.Threading.Utils.SetTimeout_OnUIThread(() => this.nc.CWalker.SetExtraWalker(this), 100, true);
             }
 
             /// <summary>

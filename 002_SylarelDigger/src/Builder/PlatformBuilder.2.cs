@@ -478,7 +478,7 @@ namespace Sylarel.Digger.Builder
                 {
                     // The edge is put onto the ground first. Any detail, code or reference point
                     // that lies on the edge within Epsilon is then given the surface Z too.
-                    edge.InterpolateToSurface(sur, Manager.PolyLineInterpolateStyle.ByXY);
+                    edge.InterpolateToSurface(sur, NETUtils.Geometry.Manager.PolyLineInterpolateStyle.ByXY);
                     double tol = gConstants.Epsilon;
                     var holes = new List<NETPolyLine>();
                     foreach (var x in codeLines.NullProof())

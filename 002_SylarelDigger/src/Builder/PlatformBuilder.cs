@@ -36,8 +36,8 @@ namespace Sylarel.Digger.Builder
             out List<List<RelativeCodePolyLine>> codeLines_RightIn,            
             out List<RelativeCodePolyLine> edges,
             out List<RelativeCodePolyLine> holes,
-        OnBeforeGetParallelHandler onBeforeGetParallel_forPlatform,
-        OnBeforeGetParallelHandler onBeforeGetParallel_forCutFill)
+        OnBeforeGetParallelHandler onBeforeGetParallel_forPlatform = null,
+        OnBeforeGetParallelHandler onBeforeGetParallel_forCutFill = null)
         {
             edges = new List<RelativeCodePolyLine>();
             holes = new List<RelativeCodePolyLine>();
@@ -98,7 +98,7 @@ namespace Sylarel.Digger.Builder
                     if (!detLines.HasItem() && !codeLines.HasItem() && pl.IsClosed && !foundTempLastPlatformLine && st.IsArea())
                     {
                         var otherOut = pl.GetParallel(pl.IsClockwise ? -0.05 : 0.05, 0, NETPolyLine.ParallelStyle.StraightOffset, true);
-                        otherOut.InterpolateToSurface(sur, Manager.PolyLineInterpolateStyle.ByXY);
+                        otherOut.InterpolateToSurface(sur, NETUtils.Geometry.Manager.PolyLineInterpolateStyle.ByXY);
                         var otherOutRp = new RelativeCodePolyLine(otherOut, "DIŞ");                        
                         detLines.Add(otherOutRp);
                         codeLines.Add(new RelativeCodePolyLine[] { otherOutRp }.GetEnumerable().ToList());

@@ -5,7 +5,6 @@ using NETUtils.GUI.Basic;
 using NETUtils.GUI.Dialogs;
 using NETUtils.GUI.Forms;
 using NETUtils.Highlight;
-using NETUtils.SettingsNET;
 using NETUtils.Threading;
 using Sylarel.Interop;
 using Sylarel.Interop.NcApi;
@@ -173,7 +172,7 @@ namespace Sylarel.Digger.Editor
 
         bool _GUI2Model_IsActive = false;
 
-        internal protected void model2GUI(bool updatehighlight)
+        internal protected void model2GUI(bool updatehighlight = true)
         {
             // Guard against re-entry: change events raised while the GUI is filled would otherwise
             // call GUI2Model and overwrite the model with half-filled values.

@@ -989,6 +989,30 @@ namespace Sylarel.Digger.PntBased
                 model2GUI();
         }
 
+        /// <summary>
+        /// Gives the selected definition's object a new name, free in the project, on the drawing
+        /// object and the definition alike, and saves the project so both stay paired.
+        /// </summary>
+        void renameObj()
+        {
+            var def = selectedDef;
+            Sylarel.Interop.NMath.SylarelObjectEx obj;
+            if (def == null || !DiggerManager.TryFindDiggerObject(def.ObjName, out obj))
+                return;
+
+            string name = def.ObjName;
+            var dlg = new SylarelDialog();
+            dlg.SetCaption(this.Text);
+            dlg.GetString(lblLink_RenameObj.Text + ":", ref name);
+            if (dlg.ShowModal() && !name.IsNullOrEmpty2(true) && def.Project.FindDef(name) == null)
+            {
+                DiggerManager.SetObjName(ref obj, name);
+                def.ObjName = name;
+                def.Project.SaveToNCZ();
+                model2GUI(true);
+            }
+        }
+
         System.IDisposable begin_walkerHighlighting()
         {
             return new _walkerer(this);

@@ -11,6 +11,7 @@ using NETUtils.Geometry.Manager;
 using Sylarel.Digger._3D;
 using Sylarel.Surface;
 using Sylarel.Interop;
+using NETUtils;
 
 namespace Sylarel.Digger.PntBased
 {

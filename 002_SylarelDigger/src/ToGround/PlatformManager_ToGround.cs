@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Sylarel.Digger.Builder;
-using Sylarel.Digger.Drawer;
 using NETUtils;
 using NETUtils.Geometry;
 using NETUtils.Geometry.Manager;

@@ -243,7 +243,7 @@ namespace Sylarel.Digger.ToLine
                 // Grading writes into detLines and codeLines, but both are rebuilt below; only
                 // edge2 is kept from this call.
                 Builder.PlatformBuilder.GradeToSurface(edge, sur, flatSt, vertical_cutHandler, vertical_fillHandler, samplingDist,
-                    out detLines, out codeLines, out row11, out row12, out edge2, out graded);
+                    out detLines, out codeLines, out row11, out row12, out edge2, out graded, null);
             }
 
             // Hole grading needs both GradeIn and a hole; a hole exists only when both lines are
@@ -260,7 +260,7 @@ namespace Sylarel.Digger.ToLine
                 bool graded;
 
                 Builder.PlatformBuilder.GradeToSurface(hole, sur, flatSt, vertical_cutHandler, vertical_fillHandler, samplingDist,
-                    out detLines, out codeLines, out row11, out row12, out hole2, out graded);
+                    out detLines, out codeLines, out row11, out row12, out hole2, out graded, null);
             }
 
             // Constraint segments and points come from the edge and its graded outer line. Helper

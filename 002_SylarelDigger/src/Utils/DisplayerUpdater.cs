@@ -4,7 +4,6 @@ using NETUtils.Geometry;
 using NETUtils.Geometry.Relative;
 using NETUtils.Graph;
 using NETUtils;
-using NETUtils.SettingsNET;
 
 namespace Sylarel.Digger.Utils
 {

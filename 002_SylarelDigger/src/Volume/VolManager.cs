@@ -50,7 +50,7 @@ namespace Sylarel.Digger.Volume
                 selectAxes,
                 12u,
                 "NCDIGGER",
-                Sylarel.Digger.Surface.DiggerSurfaceManager.GetSurModel(use3dConfig: false),
+                Sylarel.Digger.Surface.DiggerSurfaceManager.GetSurModel(includeOut: false),
                 Digger3DManager.Manager,
                 Constants.LAYERNAMELINES_PREFIX + "*",
                 Constants.LAYERNAMELINES_PREFIX + "*",

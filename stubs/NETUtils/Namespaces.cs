@@ -1,0 +1,35 @@
+// Stand-in for the host maker's NETUtils library: namespaces the module's files import without using a member of them (one marker each so the imports resolve), and small helpers.
+using System.Text.RegularExpressions;
+
+namespace NETUtils.Collections.Extensions { public static class CollectionsExtensionsNamespace { } }
+namespace NETUtils.NMathUtils { public static class NMathUtilsNamespace { } }
+namespace NETUtils.Projection { public static class ProjectionNamespace { } }
+namespace NETUtils.Base { public static class BaseNamespace { } }
+namespace NETUtils.Extensions { public static class ExtensionsNamespace { } }
+namespace NETUtils.Mathematical { public static class MathematicalNamespace { } }
+
+namespace NETUtils.MathNET
+{
+    public static class MathParser
+    {
+        /// <summary>Replaces the variable where it stands alone (not inside a number or a word: "45D" keeps its D).</summary>
+        public static string ReplaceVariable(string expr, string variable, string value)
+            => expr == null ? null : Regex.Replace(expr, (char.IsLetterOrDigit(variable[0]) ? @"(?<![\w.])" : "") + Regex.Escape(variable) + @"(?![\w.])", value.Replace("$", "$$"));
+    }
+}
+
+namespace NETUtils.Utils
+{
+    public class Tuple2<T1, T2>
+    {
+        public T1 Item1 { get; set; }
+        public T2 Item2 { get; set; }
+        public Tuple2(T1 a, T2 b) { Item1 = a; Item2 = b; }
+    }
+    /// <summary>A disposable that does nothing.</summary>
+    public sealed class DummyDisposer : System.IDisposable { public void Dispose() { } }
+    public static class Tuple2
+    {
+        public static Tuple2<T1, T2> Create<T1, T2>(T1 a, T2 b) => new Tuple2<T1, T2>(a, b);
+    }
+}
