@@ -26,7 +26,6 @@ using Sylarel.Digger.Section;
 using Sylarel.Surface.EditZ;
 using Sylarel.Drawing2D.Kml;
 using Sylarel.Surface;
-using Sylarel.Interop.Topology;
 using Sylarel.Digger.Editor;
 using Sylarel.Surface.Section;
 using Sylarel.Surface.Volume;

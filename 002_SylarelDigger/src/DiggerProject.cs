@@ -8,7 +8,6 @@ using Sylarel.Interop;
 using Sylarel.Interop.Extensions.StringLi;
 using Sylarel.Interop.NcApi;
 using Sylarel.Interop.NMath;
-using Sylarel.Interop.Topology;
 using Netsurf.Interop;
 using System;
 using System.Collections.Generic;
@@ -1047,7 +1046,7 @@ namespace Sylarel.Digger
 
                 foreach (var objItem in DiggerManager.NC.Sylarel.FindObjects_ObjName(DiggerManager.DefaultObjNameLayers(false),
                                                                                     DiggerManager.DefaultObjNameCaseSet(),
-                                                                                    items: defItems))
+                                                                                    objNames: defItems))
                 {
                     var sylarelObjEx = objItem;
                     var objName = DiggerManager.GetObjName(ref sylarelObjEx, null);
@@ -1070,7 +1069,7 @@ namespace Sylarel.Digger
 
             return DiggerManager.NC.Sylarel.FindLayerNames_ObjName(DiggerManager.DefaultObjNameLayers(false),
                                                                    DiggerManager.DefaultObjNameCaseSet(),
-                                                                   items: defItems);
+                                                                   objNames: defItems);
         }
 
 

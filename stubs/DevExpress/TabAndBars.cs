@@ -53,6 +53,7 @@ namespace DevExpress.XtraBars
 
     public class BarItem : Component
     {
+        public string Name { get; set; }
         public string Caption { get; set; } = "";
         public int Id { get; set; }
         public Image Glyph { get; set; }
@@ -97,6 +98,7 @@ namespace DevExpress.XtraBars
     {
         public PopupMenu() { }
         public PopupMenu(IContainer container) { container?.Add(this); }
+        public string Name { get; set; }
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();
         public BarManager Manager { get; set; }
         public ContextMenuStrip Strip { get; private set; }

@@ -2,7 +2,23 @@
 using System.Text.RegularExpressions;
 
 namespace NETUtils.Collections.Extensions { public static class CollectionsExtensionsNamespace { } }
-namespace NETUtils.NMathUtils { public static class NMathUtilsNamespace { } }
+namespace NETUtils.NMathUtils
+{
+    /// <summary>The host's progress bar: a caption and a running value between Minimum and Maximum (kept, not drawn).</summary>
+    public static class ProgressbarNP
+    {
+        public static string Caption { get; private set; }
+        public static int Minimum { get; private set; }
+        public static int Maximum { get; private set; }
+        public static int Value { get; set; }
+        public static bool IsShown { get; private set; }
+        public static System.IDisposable Show_BeginBlock(string caption, int min, int max, int value)
+        {
+            Caption = caption; Minimum = min; Maximum = max; Value = value < min ? min : value; IsShown = true;
+            return new Shared.ActionDisposable(() => IsShown = false);
+        }
+    }
+}
 namespace NETUtils.Projection { public static class ProjectionNamespace { } }
 namespace NETUtils.Base { public static class BaseNamespace { } }
 namespace NETUtils.Extensions { public static class ExtensionsNamespace { } }

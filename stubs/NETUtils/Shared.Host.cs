@@ -19,7 +19,7 @@ namespace NETUtils
         public static void DoEvents() => Application.DoEvents();
         public static IDisposable CursorWait_BeginBlock() { var c = Cursor.Current; Cursor.Current = Cursors.WaitCursor; return new Restore(() => Cursor.Current = c); }
         class Restore : IDisposable { readonly Action a; public Restore(Action a) { this.a = a; } public void Dispose() => a(); }
-        public static void ShowMessage(this Exception e) => HostPrompt.Out.WriteLine($"[error] {e.GetType().Name}: {e.Message}");
+        public static void ShowMessage(this Exception e) => HostPrompt.Out.WriteLine(Environment.GetEnvironmentVariable("SYLAREL_TRACE") == null ? $"[error] {e.GetType().Name}: {e.Message}" : "[error] " + e);
         /// <summary>Message box: the answer is the button (OK, Cancel, Yes, No ...) or its index.</summary>
         public static DialogResult ShowMessage(IWin32Window owner, string caption, string text, MessageBoxButtons buttons, MessageBoxEx.MessageBoxExIcon icon)
         {

@@ -19,7 +19,7 @@ namespace Sylarel.Interop
         public static SylarelApplication Current { get; set; } = new SylarelApplication();
         static Form mainForm;
         /// <summary>The host's main window: a real Form that owns the module's windows.</summary>
-        public static Form MainForm => mainForm ?? (mainForm = new Form { Text = "Sylarel (stand-in)", StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(800, 600) });
+        public static Form MainForm => mainForm != null && !mainForm.IsDisposed ? mainForm : (mainForm = new Form { Text = "Sylarel (stand-in)", StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(800, 600) });
         public static Form MainWindow => MainForm;
 
         public ISylarel Sylarel { get; set; } = new ISylarel();

@@ -15,13 +15,15 @@ namespace Sylarel.Interop.Modules
     public static class SylarelHost
     {
         static readonly HashSet<Form> answering = new HashSet<Form>();
+        static bool failed;
         static System.IO.TextWriter Out => HostPrompt.Out;
 
         public static int Run(string[] args, Func<SylarelModule> create)
         {
             string drawing = null, answers = null, outFile = null;
             var steps = new List<string>();
-            var app = SylarelApplication.Current;
+            var app = SylarelApplication.Current = new SylarelApplication();
+            SylarelInteropExtensions.SelectAllPending = failed = false;
             for (int i = 0; i < args.Length; i++)
                 switch (args[i])
                 {
@@ -61,7 +63,7 @@ namespace Sylarel.Interop.Modules
             if (HostPrompt.Left > 0) Out.WriteLine($"== {HostPrompt.Left} answer line(s) not used");
             timer.Stop();
             main.Close();
-            return rc;
+            return failed ? 1 : rc;
         }
 
         /// <summary>A ribbon id (through the module's ISylarelOnCommand), "selectall" (the host's select-all command:
@@ -136,6 +138,7 @@ namespace Sylarel.Interop.Modules
                     Pump(100);
                 }
             }
+            catch (Exception e) { Out.WriteLine($"[exception] {e.Message}"); failed = true; if (!f.IsDisposed) Press(f, DialogResult.Cancel); }
             finally { answering.Remove(f); }
         }
 

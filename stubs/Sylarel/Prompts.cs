@@ -71,6 +71,11 @@ namespace Sylarel.Interop
             var a = ask(field, v.ToString(CultureInfo.InvariantCulture));
             if (!string.IsNullOrEmpty(a)) v = HostPrompt.Num(a);
         }
+        public void GetString(string field, ref string v)
+        {
+            var a = ask(field, v);
+            if (!string.IsNullOrEmpty(a)) v = a;
+        }
         public void GetCombo(string field, ref int index, string items)
         {
             var its = items.Split('|');
@@ -190,8 +195,12 @@ namespace NETUtils
     public static class NC_MessageExtensions
     {
         public static void NC_Message(this string msg, global::Sylarel.Interop.Extensions.StringLi.NC_MessageType t) => HostPrompt.Out.WriteLine($"[{t}] {msg}");
-        /// <summary>Message box with buttons: the answer is the button index or caption; -1 when cancelled.</summary>
-        public static int NC_GetMessage(this string msg, params string[] buttons) => HostPrompt.Choose(msg, buttons);
+        /// <summary>Message box with buttons: the answer is the button index or caption; no answer = its cancel button, else -1.</summary>
+        public static int NC_GetMessage(this string msg, params string[] buttons)
+        {
+            int r = HostPrompt.Choose(msg, buttons);
+            return r >= 0 ? r : Array.FindIndex(buttons, b => new[] { "iptal", "cancel", "vazgeç" }.Contains((b ?? "").Replace("İ", "i").ToLowerInvariant()));
+        }
         public static int NC_GetMessage2(this string msg, params ButtonType[] buttons)
         {
             int r = HostPrompt.Choose(msg, buttons.Select(b => b.ToString()).ToList());

@@ -23,8 +23,10 @@ namespace Sylarel.Surface.Model
         public bool IsStaticZ(out double z)
         {
             z = 0;
-            var m = Regex.Match(Filter ?? "", @"^\s*Z\s*=\s*(-?[0-9]+(?:[.,][0-9]+)?)\s*$", RegexOptions.IgnoreCase);
-            return m.Success && double.TryParse(m.Groups[1].Value.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out z);
+            var m = Regex.Match(Filter ?? "", @"^\s*Z\s*=\s*(-?[0-9.,]+)\s*$", RegexOptions.IgnoreCase);
+            var v = m.Groups[1].Value;
+            v = v.Contains(".") ? v.Replace(",", "") : v.Replace(',', '.');
+            return m.Success && double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out z);
         }
 
         /// <summary>The triangles of the open layers the filter takes; a constant level gives a plane over the

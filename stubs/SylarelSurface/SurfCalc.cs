@@ -12,6 +12,8 @@ namespace Sylarel.Surface
         public double S, X, Y, NX, NY;
         public double PX(double o) => X + o * NX;
         public double PY(double o) => Y + o * NY;
+        /// <summary>The station moved d along the axis direction.</summary>
+        public SurfStation Shift(double d) => new SurfStation { S = S + d, X = X - d * NY, Y = Y + d * NX, NX = NX, NY = NY };
     }
 
     /// <summary>Piecewise-linear profile of a triangle surface along a plan segment (offset o from -W to +W about a station).</summary>
@@ -27,8 +29,10 @@ namespace Sylarel.Surface
             double minX = Math.Min(ax, bx), maxX = Math.Max(ax, bx), minY = Math.Min(ay, by), maxY = Math.Max(ay, by);
             foreach (var t in sur.Triangles)
             {
-                var q = t.Points;
-                if (q.Max(v => v.X) < minX || q.Min(v => v.X) > maxX || q.Max(v => v.Y) < minY || q.Min(v => v.Y) > maxY) continue;
+                NETPoint q0 = t.P1, q1 = t.P2, q2 = t.P3;
+                if (Math.Max(q0.X, Math.Max(q1.X, q2.X)) < minX || Math.Min(q0.X, Math.Min(q1.X, q2.X)) > maxX
+                    || Math.Max(q0.Y, Math.Max(q1.Y, q2.Y)) < minY || Math.Min(q0.Y, Math.Min(q1.Y, q2.Y)) > maxY) continue;
+                var q = new[] { q0, q1, q2 };
                 double area = (q[1].X - q[0].X) * (q[2].Y - q[0].Y) - (q[2].X - q[0].X) * (q[1].Y - q[0].Y);
                 if (Math.Abs(area) < 1e-12) continue;
                 double sg = Math.Sign(area), u0 = 0, u1 = 1;

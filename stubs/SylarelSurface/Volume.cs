@@ -57,37 +57,47 @@ namespace Sylarel.Surface.Volume
                     var pts = axes[a].Line.Points;
                     var sts = SurfCalc.Stations(pts, step);
                     double w = SurfCalc.HalfWidth(pts, apply);
-                    double[] prev = null, prevDef = null;
-                    double aCut = 0, aFill = 0, prevS = 0;
+                    double aCut = 0, aFill = 0;
                     if (volReportSt == VolReportStyle.Table)
                         o.WriteLine($"Eksen {a + 1}{(axes[a].Pairs.Count > 0 ? " (" + string.Join(", ", axes[a].Pairs.Select(p => p.Name)) + ")" : "")}\n{"İstasyon",-10} {"Yarma m²",10} {"Dolgu m²",10} {"Yarma m³",11} {"Dolgu m³",11}");
-                    foreach (var st in sts)
+                    // areas: {cut, fill, then cut and fill inside each definition line}
+                    double[] areas(SurfStation st)
                     {
                         var tp = SurfProfile.Of(terrain, st, w);
                         var ap = SurfProfile.Of(apply, st, w);
-                        tp.CutFill(ap, out var cut, out var fill);
-                        var cur = new[] { cut, fill };
-                        var curDef = new double[defs.Count * 2];
+                        var r = new double[2 + 2 * defs.Count];
+                        tp.CutFill(ap, out r[0], out r[1]);
                         for (int i = 0; i < defs.Count; i++)
                         {
                             var pl = defs[i].Value;
-                            tp.CutFill(ap, out curDef[2 * i], out curDef[2 * i + 1], (off, z) => pl.IsInside2(st.PX(off), st.PY(off)));
+                            tp.CutFill(ap, out r[2 + 2 * i], out r[3 + 2 * i], (off, z) => pl.IsInside2(st.PX(off), st.PY(off)));
                         }
+                        return r;
+                    }
+                    // Between two stations the end areas are taken just inside the interval, so a section lying on
+                    // the edge of the design surface does not count for the interval outside it.
+                    const double eps = 1e-5;
+                    double[] prevIn = null;
+                    for (int k = 0; k < sts.Count; k++)
+                    {
+                        var st = sts[k];
+                        var at = areas(st);
                         double vc = 0, vf = 0;
-                        if (prev != null)
+                        if (k > 0)
                         {
-                            double d = st.S - prevS;
-                            vc = (prev[0] + cut) / 2 * d; vf = (prev[1] + fill) / 2 * d;
+                            var back = areas(st.Shift(-eps));
+                            double d = st.S - sts[k - 1].S;
+                            vc = (prevIn[0] + back[0]) / 2 * d; vf = (prevIn[1] + back[1]) / 2 * d;
                             for (int i = 0; i < defs.Count; i++)
                             {
-                                defVol[defs[i].Key][0] += (prevDef[2 * i] + curDef[2 * i]) / 2 * d;
-                                defVol[defs[i].Key][1] += (prevDef[2 * i + 1] + curDef[2 * i + 1]) / 2 * d;
+                                defVol[defs[i].Key][0] += (prevIn[2 + 2 * i] + back[2 + 2 * i]) / 2 * d;
+                                defVol[defs[i].Key][1] += (prevIn[3 + 2 * i] + back[3 + 2 * i]) / 2 * d;
                             }
                         }
+                        if (k + 1 < sts.Count) prevIn = areas(st.Shift(eps));
                         aCut += vc; aFill += vf;
                         if (volReportSt == VolReportStyle.Table)
-                            o.WriteLine($"{SurfCalc.Chainage(st.S),-10} {cut,10:0.00} {fill,10:0.00} {vc,11:0.00} {vf,11:0.00}");
-                        prev = cur; prevDef = curDef; prevS = st.S;
+                            o.WriteLine($"{SurfCalc.Chainage(st.S),-10} {at[0],10:0.00} {at[1],10:0.00} {vc,11:0.00} {vf,11:0.00}");
                     }
                     o.WriteLine($"Eksen {a + 1} toplam: yarma {aCut:0.00} m³, dolgu {aFill:0.00} m³");
                     tCut += aCut; tFill += aFill;

@@ -6,6 +6,7 @@ using NETUtils.GUI.Dialogs;
 using NETUtils.GUI.Forms;
 using NETUtils.Highlight;
 using NETUtils.Threading;
+using static NETUtils.SettingsNET;
 using Sylarel.Interop;
 using Sylarel.Interop.NcApi;
 using Sylarel.Interop.NMath;

@@ -7,7 +7,6 @@ using Sylarel.Digger.Surface;
 using NETUtils;
 using NETUtils.Geometry;
 using Sylarel.Surface.Section;
-using Sylarel.Utils;
 using Sylarel.Surface;
 
 namespace Sylarel.Digger.Section

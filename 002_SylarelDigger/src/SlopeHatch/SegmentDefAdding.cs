@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Sylarel.UI.Commands.CommandUI;
 using Sylarel.Surface;
 using Sylarel.Interop;
 using NETUtils;

@@ -1,5 +1,4 @@
 using System;
-using Sylarel.Interop.Forms.CustomEditors;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.IO;

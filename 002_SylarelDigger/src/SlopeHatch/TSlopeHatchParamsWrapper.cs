@@ -1,5 +1,4 @@
 using System;
-using Sylarel.Interop.Forms.CustomEditors;
 using Netsurf.Interop;
 using NETUtils;
 using Sylarel.Interop;

@@ -5,7 +5,6 @@ using NETUtils.Geometry.Relative;
 using NETUtils.Graph;
 using Sylarel.Interop.Extensions.StringLi;
 using Sylarel.Interop.NMath;
-using Sylarel.Interop.NTopology;
 using NETUtils.Utils;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,5 @@
 using MultiLang;
-using Sylarel.Drawing;
-using Sylarel.Drawing.UI;
 using Sylarel.Interop.NMath;
-using Sylarel.UI.Actions;
 using NETUtils;
 using NETUtils.Geometry;
 using NETUtils.Geometry.Relative;

@@ -10,9 +10,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using NUTILSNET = NETUtils.Shared;
 using Sylarel.Interop;
-using Sylarel.Interop.NControls;
 using Sylarel.Interop.NMath;
-using Sylarel.Interop.ExtendedItems;
 
 namespace Sylarel.Digger.ToLine
 {

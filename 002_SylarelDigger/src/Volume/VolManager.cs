@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Sylarel.Surface.Volume;
-using Sylarel.UI.Commands.CommandUI;
 using Sylarel.Surface;
 using Sylarel.Surface.Section;
 using Sylarel.Surface._3D;

@@ -68,7 +68,7 @@ namespace NETUtils.GUI.Dialogs
     public class DialogButton : Button
     {
         readonly DialogResult result;
-        protected DialogButton(DialogResult r) { result = r; Size = new Size(90, 26); }
+        protected DialogButton(DialogResult r) { result = r; DialogResult = r; Size = new Size(90, 26); }
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);

@@ -146,7 +146,7 @@ namespace NETUtils.Geometry
             var sur0 = Delaunay.Delaunay2D_LineConstraints(Points, null, ring, null, "", 0, true);
             var area = Math.Abs(SignedArea2D);
             if (!(area > 0)) return sur0;
-            var s = Math.Max(Math.Sqrt(area / 150), Math.Max(MinSegmentLength2D, 0.1));
+            var s = Math.Max(Math.Sqrt(area / 150), 0.1);
             var b = BoundingBox3D;
             var pts = new List<NETPoint>(Points_UniqueRef);
             for (var x = b.MinX + s / 2; x < b.MaxX; x += s)

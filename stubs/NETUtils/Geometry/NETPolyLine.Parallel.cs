@@ -156,7 +156,23 @@ namespace NETUtils.Geometry
                 }
                 foundTempLastLine = moved > 0 && snapped == moved;
                 RemoveLoops(res);
+                // a closed line offset so far inside that it turns over has no parallel there
+                if (closed && isTurnedOver(res)) return null;
                 return res;
+            }
+
+            /// <summary>True when most of the line (by length) runs against the base segments it was made from.</summary>
+            static bool isTurnedOver(NETPolyLine res)
+            {
+                double fw = 0, bw = 0;
+                foreach (var s in res.Segments)
+                {
+                    NETPoint a = GetParallelRefPoint(s.Start), b = GetParallelRefPoint(s.End);
+                    if (a == null || b == null || a == b) continue;
+                    var d = (s.End.X - s.Start.X) * (b.X - a.X) + (s.End.Y - s.Start.Y) * (b.Y - a.Y);
+                    if (d > 0) fw += s.Length; else if (d < 0) bw += s.Length;
+                }
+                return bw > fw;
             }
 
             /// <summary>Moves q back along p→q to the first place where that slope meets the surface.</summary>
@@ -172,7 +188,8 @@ namespace NETUtils.Geometry
             /// <summary>Removes the smaller side of every place where the line crosses itself, keeping the crossing point.</summary>
             internal static void RemoveLoops(NETPolyLine pl)
             {
-                for (int guard = 0; guard < 10000; guard++)
+                // segments before a cut-out loop cannot meet the shortened line: go on from there
+                for (int guard = 0, from = 0; guard < 10000; guard++)
                 {
                     var P = pl.Points; int n = P.Count;
                     bool closed = pl.IsClosed && n > 3;
@@ -181,15 +198,13 @@ namespace NETUtils.Geometry
                     var boxes = new BoundingBox[m];
                     for (int k = 0; k < m; k++) { boxes[k] = new BoundingBox(); boxes[k].Add(P[k]); boxes[k].Add(P[(k + 1) % n]); }
                     int fi = -1, fj = -1; double fta = 0;
-                    for (int i = 0; i < m && fi < 0; i++)
+                    for (int i = Math.Min(from, m - 1); i < m && fi < 0; i++)
                         for (int j = i + 2; j < m; j++)
                         {
                             if (closed && i == 0 && j == m - 1) continue;
                             if (!boxes[i].Intersects2D(boxes[j])) continue;
                             if (GeomMath.SegIntersect(P[i], P[(i + 1) % n], P[j], P[(j + 1) % n], out var ta, out var tb) && !double.IsNaN(tb))
                             {
-                                // crossings exactly at shared vertices of a touching pair are not loops
-                                if ((ta > 1 - 1e-9 && tb < 1e-9 && j == i + 1)) continue;
                                 fi = i; fj = j; fta = ta; break;
                             }
                         }
@@ -202,8 +217,8 @@ namespace NETUtils.Geometry
                     // the crossing point takes the base point nearest to it among the dropped points
                     var refs = removed.Select(GetParallelRefPoint).Where(r => r != null).ToList();
                     if (refs.Count > 0) x.Tags[REF] = refs.OrderBy(r => r.DistanceTo_Squared(x)).First();
-                    if (dropInner) { P.RemoveRange(fi + 1, inner); P.Insert(fi + 1, x); }
-                    else { var keep = P.Skip(fi + 1).Take(inner).ToList(); keep.Insert(0, x); pl.Points = keep; }
+                    if (dropInner) { P.RemoveRange(fi + 1, inner); P.Insert(fi + 1, x); from = fi; }
+                    else { var keep = P.Skip(fi + 1).Take(inner).ToList(); keep.Insert(0, x); pl.Points = keep; from = 0; }
                 }
             }
 

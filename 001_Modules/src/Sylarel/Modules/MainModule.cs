@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using Sylarel.Digger;
 using Sylarel.Interop;
-using Sylarel.Interop.Extensions.NcApi;
 using Sylarel.Interop.Misc;
 using Sylarel.Interop.Modules;
 using Sylarel.Interop.NcApi;
