@@ -11,6 +11,7 @@ namespace DevExpress.XtraTab
     /// <summary>A TabControl whose pages may carry an Image.</summary>
     public class XtraTabControl : TabControl, ISupportInitialize
     {
+        readonly List<Image> images = new List<Image>();
         public XtraTabControl() { Appearance.Changed += (s, e) => Look(); }
         public new AppearanceObject Appearance { get; } = new AppearanceObject();
         void Look() { foreach (TabPage p in TabPages) if (Appearance.Options.UseBackColor && !Appearance.BackColor.IsEmpty) p.BackColor = Appearance.BackColor; }
@@ -20,8 +21,8 @@ namespace DevExpress.XtraTab
         {
             if (p.Image == null) { p.ImageIndex = -1; return; }
             if (ImageList == null) ImageList = new ImageList { ColorDepth = ColorDepth.Depth32Bit, ImageSize = p.Image.Size };
-            int i = ImageList.Images.IndexOf(p.Image);
-            if (i < 0) { ImageList.Images.Add(p.Image); i = ImageList.Images.Count - 1; }
+            int i = images.IndexOf(p.Image);
+            if (i < 0) { ImageList.Images.Add(p.Image); images.Add(p.Image); i = images.Count - 1; }
             p.ImageIndex = i;
         }
         protected override void OnControlAdded(ControlEventArgs e)

@@ -195,7 +195,7 @@ namespace Sylarel.Interop.NcApi
         static string C(Coor c, bool z = true) => F(c.X) + "," + F(c.Y) + (z ? "," + F(c.Z) : "");
         static string Esc(string s) => s.Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n");
         static string Unesc(string s) => Regex.Replace(s, @"\\(.)", m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value == "r" ? "\r" : m.Groups[1].Value);
-        static List<string> Tok(string s) => Regex.Matches(s, "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToList();
+        static List<string> Tok(string s) => Regex.Matches(s, "(?:[^\\s\"]+|\"[^\"]*\")+").Cast<Match>().Select(m => m.Value.Replace("\"", "")).ToList();
         static Coor PC(string s) { var v = s.Split(',').Select(x => double.Parse(x, IC)).ToArray(); return new Coor(v[0], v[1], v.Length > 2 ? v[2] : 0); }
         static Color PCol(string s) => s.StartsWith("#") ? Color.FromArgb(int.Parse(s.Substring(1), NumberStyles.HexNumber) | unchecked((int)0xFF000000)) : Color.FromName(s);
         static readonly string[] KindNames = { "point", "line", "text", "tri", "pline" };

@@ -240,9 +240,9 @@ namespace Sylarel.Digger.Builder
 
                 if (toDown && dif < eps || (!toDown && dif > -eps))
                 {
-                    // A slope at an angle runs from the point's Z to LimitZ. For example, Angle 60
-                    // and dif −2 going down give cos(60°)·(−2)·(−1) = 1.
-                    return Math.Cos(Shared.Conv_DegreesToRadians(det2.Angle_InDegrees)) * dif * (toDown ? -1 : 1);
+                    // A slope at an angle runs from the point's Z to LimitZ. For example, Angle 45
+                    // and dif −2 going down give (−2)·(−1) / tan(45°) = 2.
+                    return dif * (toDown ? -1 : 1) / Math.Tan(Shared.Conv_DegreesToRadians(det2.Angle_InDegrees));
                 }
                 else
                 {

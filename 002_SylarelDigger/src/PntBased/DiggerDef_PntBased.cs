@@ -266,7 +266,8 @@ namespace Sylarel.Digger.PntBased
                 codeLines_RightIn = null;
                 edges = null;
                 holes = null;
-                MultiLang.ml.ml_string(13, "Tanım içeriğinde hata olduğu için uygulama yüzeyi oluşturulamadı!").NC_Message(Sylarel.Interop.Extensions.StringLi.NC_MessageType.Error);
+                message = MultiLang.ml.ml_string(13, "Tanım içeriğinde hata olduğu için uygulama yüzeyi oluşturulamadı!");
+                return Sylarel.Interop.NMath.SylarelResult.Error;
             }
             message = "";
             return Sylarel.Interop.NMath.SylarelResult.Succes;

@@ -165,8 +165,9 @@ namespace Sylarel.Digger.ToGround
                 codeLines_RightIn = null;
                 edges = null;
                 holes = null;
-                // Invalid detail content leaves every output null and shows an error message.
-                global::MultiLang.ml.ml_string(13, "Tanım içeriğinde hata olduğu için uygulama yüzeyi oluşturulamadı!").NC_Message(NC_MessageType.Error);
+                // Invalid detail content leaves every output null and fails with the error message.
+                message = global::MultiLang.ml.ml_string(13, "Tanım içeriğinde hata olduğu için uygulama yüzeyi oluşturulamadı!");
+                return SylarelResult.Error;
             }
 
             message = "";
