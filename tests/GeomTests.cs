@@ -75,7 +75,7 @@ namespace Tests
         public void Job9_LineToLevel5_At100Percent_BothSides()
         {
             var dwg = "layer KOT\npline KOT name=L1 : 0,0,0 10,0,0\n";
-            var outp = new Tests.HostRunner().Run(dwg, "L1\n5\n100\n0\n0\n0\nok\nL1\n5\n100\n0\n0\n1\nok\n", "2", "2").Drawing;
+            var outp = new HostRunner().Run(dwg, "L1\n5\n100\n0\n0\n0\nok\nL1\n5\n100\n0\n0\n1\nok\n", "2", "2").Drawing;
             var made = outp.Split('\n').Where(l => l.StartsWith("pline") && !l.Contains("name=L1")).ToList();
             Assert.Equal(2, made.Count);
             Assert.Matches(@": 0,5(\.0+\d*)?,5 10,5(\.0+\d*)?,5", made[0]);
@@ -85,7 +85,7 @@ namespace Tests
         [Fact]
         public void Job9_DownToALevelAboveTheLine_GivesTheMessage_AndRetries()
         {
-            var h = new Tests.HostRunner().Run("layer KOT\npline KOT name=L1 : 0,0,0 10,0,0\n", "L1\n5\n100\n0\n1\n0\nok\n0\n5\n100\n0\n0\n0\nok\n", "2");
+            var h = new HostRunner().Run("layer KOT\npline KOT name=L1 : 0,0,0 10,0,0\n", "L1\n5\n100\n0\n1\n0\nok\n0\n5\n100\n0\n0\n0\nok\n", "2");
             Assert.Contains("maksimum kot", h.Output);
             Assert.Contains(": 0,5", h.Drawing.Split('\n').Single(l => l.StartsWith("pline") && !l.Contains("name=L1")));
         }
@@ -94,8 +94,8 @@ namespace Tests
         public void Job10_SquareToLevel2_Offset3_Outside_Flat()
         {
             var dwg = "layer KOT\npline KOT name=S1 closed : 0,0,0 0,10,0 10,10,0 10,0,0\n";
-            var outp = new Tests.HostRunner().Run(dwg, "S1\n2\n3\n0\n0\n0\nok\n", "3").Drawing;
+            var outp = new HostRunner().Run(dwg, "S1\n2\n3\n0\n0\n0\nok\n", "3").Drawing;
             Assert.Contains("closed : -3,-3,2 -3,13,2 13,13,2 13,-3,2", outp);
         }
-}
+    }
 }

@@ -11,11 +11,10 @@ namespace NETUtils.NMathUtils
         public static int Minimum { get; private set; }
         public static int Maximum { get; private set; }
         public static int Value { get; set; }
-        public static bool IsShown { get; private set; }
         public static System.IDisposable Show_BeginBlock(string caption, int min, int max, int value)
         {
-            Caption = caption; Minimum = min; Maximum = max; Value = value < min ? min : value; IsShown = true;
-            return new Shared.ActionDisposable(() => IsShown = false);
+            Caption = caption; Minimum = min; Maximum = max; Value = value < min ? min : value;
+            return new Shared.ActionDisposable(() => Caption = null);
         }
     }
 }

@@ -15,7 +15,6 @@ namespace NETUtils.Geometry
 
         public double Length => Math.Sqrt(Length_Squared);
         public double Length_Squared => Start.DistanceTo_Squared(End);
-        public double Length3D => Math.Sqrt(Start.DistanceTo3D_Squared(End));
         public NETPoint Center => new NETPoint((Start.X + End.X) / 2, (Start.Y + End.Y) / 2, (Start.Z + End.Z) / 2);
         public IEnumerable<NETPoint> Points_IEnumerable { get { yield return Start; yield return End; } }
 

@@ -59,7 +59,7 @@ namespace NETUtils.Graph
         public List<GraphDefinition> Definitions { get; } = new List<GraphDefinition>();
         public bool FreezeDisplay { get => freeze; set { freeze = value; if (!value) Invalidate(); } }
         public int Margin_Pixels { get; set; } = 30;
-        public double Scale => scale;
+        public double ViewScale => scale;
 
         public void UpdateDisplay() { if (!freeze) Invalidate(); }
 

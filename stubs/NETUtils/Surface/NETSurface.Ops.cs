@@ -7,7 +7,6 @@ using NetTopologySuite.Geometries.Prepared;
 using NetTopologySuite.Geometries.Utilities;
 using NetTopologySuite.Operation.Overlay;
 using NetTopologySuite.Operation.OverlayNG;
-using NetTopologySuite.Operation.Polygonize;
 using NetTopologySuite.Operation.Union;
 
 namespace NETUtils.Geometry
@@ -146,42 +145,67 @@ namespace NETUtils.Geometry
         #endregion
 
         #region dividing and intersections
-        /// <summary>Splits every triangle that a line crosses along that line (new points take the triangle's plane Z).</summary>
+        /// <summary>Splits every triangle that a line crosses along that line (the line's chord through the
+        /// triangle; the pieces lie in the triangle's plane, so the surface keeps its shape; new points take that Z).</summary>
         public void DivideModelByLines(IEnumerable<NETLine> lines, bool keepShortPieces = false)
         {
             if (lines == null || Triangles.Count == 0) return;
-            double ox = Triangles[0].P1.X, oy = Triangles[0].P1.Y;
-            var tree = new NetTopologySuite.Index.Strtree.STRtree<LineString>();
+            var tree = new NetTopologySuite.Index.Strtree.STRtree<NETLine>();
             int n = 0;
             foreach (var l in lines)
             {
                 if (l == null || l.Start == null || l.End == null || l.Length_Squared < 1e-14) continue;
-                var ls = GF.CreateLineString(new[] { new Coordinate(l.Start.X - ox, l.Start.Y - oy), new Coordinate(l.End.X - ox, l.End.Y - oy) });
-                tree.Insert(ls.EnvelopeInternal, ls); n++;
+                tree.Insert(new Envelope(l.Start.X, l.End.X, l.Start.Y, l.End.Y), l); n++;
             }
             if (n == 0) return;
             var reg = new PointRegistry(PTOL);
             var res = new List<NETTriangle>();
             foreach (var t in Triangles)
             {
-                var tp = TriPoly(t, ox, oy);
-                var cands = tp == null ? null : tree.Query(tp.EnvelopeInternal);
+                var area = t.Area2D;
+                var env = new Envelope(Math.Min(t.P1.X, Math.Min(t.P2.X, t.P3.X)), Math.Max(t.P1.X, Math.Max(t.P2.X, t.P3.X)),
+                                       Math.Min(t.P1.Y, Math.Min(t.P2.Y, t.P3.Y)), Math.Max(t.P1.Y, Math.Max(t.P2.Y, t.P3.Y)));
+                var cands = area < 1e-12 ? null : tree.Query(env);
                 if (cands == null || cands.Count == 0) { res.Add(t); continue; }
-                var parts = new List<NetTopologySuite.Geometries.Geometry> { tp.ExteriorRing };
-                NetTopologySuite.Geometries.Geometry bnd = null;
-                foreach (var ls in cands)
+                var pieces = new List<List<NETPoint>> { (t.Area2D_Signed > 0 ? t.Points : new[] { t.P1, t.P3, t.P2 }).ToList() };
+                foreach (var l in cands)
                 {
-                    if (!tp.Intersects(ls)) continue;
-                    var inter = tp.Intersection(ls);
-                    if (inter.Length <= 1e-9 || (bnd ?? (bnd = tp.ExteriorRing.Buffer(1e-9))).Covers(inter)) continue;
-                    parts.Add(inter);
+                    var r = ClipSegToTri(l.Start, l.End, t);
+                    if (r == null || (r.Item2 - r.Item1) * Math.Sqrt(l.Length_Squared) < 1e-9) continue;
+                    // the line a*x + b*y = c through the segment, unit normal
+                    double dx = l.End.X - l.Start.X, dy = l.End.Y - l.Start.Y, len = Math.Sqrt(dx * dx + dy * dy);
+                    double na = -dy / len, nb = dx / len, c = na * l.Start.X + nb * l.Start.Y;
+                    var next = new List<List<NETPoint>>();
+                    foreach (var pc in pieces)
+                    {
+                        var sd = pc.Select(p => na * p.X + nb * p.Y - c).ToList();
+                        if (sd.All(v => v > -1e-9) || sd.All(v => v < 1e-9)) { next.Add(pc); continue; }
+                        List<NETPoint> L = new List<NETPoint>(), R = new List<NETPoint>();
+                        for (int i = 0; i < pc.Count; i++)
+                        {
+                            int j = (i + 1) % pc.Count;
+                            if (sd[i] >= -1e-9) L.Add(pc[i]);
+                            if (sd[i] <= 1e-9) R.Add(pc[i]);
+                            if ((sd[i] > 1e-9 && sd[j] < -1e-9) || (sd[i] < -1e-9 && sd[j] > 1e-9))
+                            {
+                                var u = sd[i] / (sd[i] - sd[j]);
+                                double x = pc[i].X + (pc[j].X - pc[i].X) * u, y = pc[i].Y + (pc[j].Y - pc[i].Y) * u;
+                                var q = t.Points.FirstOrDefault(v => Math.Abs(v.X - x) <= PTOL && Math.Abs(v.Y - y) <= PTOL) ?? reg.Find(x, y, double.NaN);
+                                if (q == null) { q = new NETPoint(x, y, t.InterpolateZ(x, y)); reg.Add(q); }
+                                L.Add(q); R.Add(q);
+                            }
+                        }
+                        next.Add(L); next.Add(R);
+                    }
+                    pieces = next;
                 }
-                if (parts.Count == 1) { res.Add(t); continue; }
-                var pz = new Polygonizer();
-                pz.Add(UnaryUnionOp.Union(parts));
-                var polys = pz.GetPolygons();
-                if (polys.Count <= 1) { res.Add(t); continue; }
-                foreach (var p in polys) res.AddRange(Pieces(p, t, ox, oy, reg));
+                if (pieces.Count == 1) { res.Add(t); continue; }
+                foreach (var pc in pieces)
+                    for (int i = 1; i + 1 < pc.Count; i++)
+                    {
+                        var nt = new NETTriangle(pc[0], pc[i], pc[i + 1]) { Tag = t.Tag };
+                        if (nt.Area2D > 1e-12 * Math.Max(1, area)) res.Add(nt);
+                    }
             }
             Triangles.Clear();
             Triangles.AddRange(res);

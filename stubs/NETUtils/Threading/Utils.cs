@@ -20,7 +20,7 @@ namespace NETUtils.Threading
             var ctx = onUIThread ? SynchronizationContext.Current : null;
             lock (pending)
             {
-                if (pending.TryGetValue(key, out var old)) old.Dispose();
+                if (pending.TryGetValue(key, out var old)) { old.Dispose(); lock (live) live.Remove(old); }
                 pending[key] = schedule(() => { lock (pending) pending.Remove(key); a(); }, ms, ctx);
             }
         }
