@@ -1593,7 +1593,7 @@ namespace Sylarel.Digger
                 SettingsNET.GL_SetVariable("DG_PllDir", up);
                 SettingsNET.GL_SetVariable("DG_PllSide", centre);
 
-                if (angle >= 0)
+                if (angle > 0)
                 {
                     // upBool is true when the second option of the direction combo is chosen.
                     bool upBool = up == 1;

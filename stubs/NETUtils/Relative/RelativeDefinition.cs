@@ -51,9 +51,9 @@ namespace NETUtils.Geometry.Relative
 
         public List<NETPoint> GetRelativePoints()
         {
+            // an invalid detail has no end point (NaN), so no caller mistakes it for a step
             double x = double.NaN, y = double.NaN;
             if (IsValid) End(out x, out y);
-            if (double.IsNaN(x) || double.IsNaN(y)) { x = 0; y = 0; }
             return new List<NETPoint> { new NETPoint(0, 0, 0), new NETPoint(x, y, 0) };
         }
 
@@ -129,7 +129,7 @@ namespace NETUtils.Geometry.Relative
         public RelativeDetail_Invalid(string text) { _t = text; }
         public override bool IsValid => false;
         protected override string Body => _t;
-        protected override void End(out double x, out double y) { x = y = 0; }
+        protected override void End(out double x, out double y) { x = y = double.NaN; }
     }
 
     /// <summary>"dX,dZ[,CODE]": offset dX out, height dZ.</summary>
