@@ -183,7 +183,8 @@ namespace Sylarel.Digger.Builder
                 var dicAdd = new Dictionary<string, List<RelativeCodePolyLine>>();
                 var pll = new RelativeCodePolyLine();
                 pll.CODE = getCode(pll0.Points.First());
-                foreach (var pnt in pll0.Points)
+                // A closed line is walked back to its first point, so its last segment is kept.
+                foreach (var pnt in pll0.IsClosed ? pll0.Points.Concat(new[] { pll0.Points[0] }) : pll0.Points)
                 {
                     var code = getCode(pnt);
                     if (!code.Equals(pll.CODE, StringComparison.CurrentCultureIgnoreCase))
