@@ -23,11 +23,9 @@ namespace NETUtils.GUI.Forms
         public string PrintingHeaderText { get; set; } = "";
         public int HelpJumpId { get; private set; } = -1;
         public string HelpJumpModule { get; private set; }
-        /// <summary>What ShowHelp does; by default it writes the help jump to the console (the host's help is not here).</summary>
-        public static Action<FormBase, int, string> HelpHandler = (f, id, module) => Console.WriteLine("help: " + module + " #" + id);
 
         public void SetHelpJump(int id, string module) { HelpJumpId = id; HelpJumpModule = module; }
-        public void ShowHelp() { if (HelpJumpId >= 0) HelpHandler?.Invoke(this, HelpJumpId, HelpJumpModule); }
+        public void ShowHelp() { if (HelpJumpId >= 0) Sylarel.Interop.SylarelApplication.Current.HelpJump(HelpJumpModule, HelpJumpId); }
 
         /// <summary>Shows the form modeless, owned by the host's main window.</summary>
         public void Show_WithSylarelMainFormHandle()
