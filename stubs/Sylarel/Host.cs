@@ -125,7 +125,7 @@ namespace Sylarel.Interop.Modules
             {
                 while (!f.IsDisposed && f.Visible)
                 {
-                    var a = HostPrompt.Ask($"window '{f.Text}' (set NAME=VALUE | click NAME | ok | cancel)");
+                    var a = HostPrompt.Ask($"window '{f.Text}' (set NAME=VALUE | click NAME | wait MS | ok | cancel)");
                     if (a == null || a.Equals("cancel", StringComparison.OrdinalIgnoreCase)) { Press(f, DialogResult.Cancel); break; }
                     if (a.Equals("ok", StringComparison.OrdinalIgnoreCase)) { Press(f, DialogResult.OK); break; }
                     if (a.StartsWith("set ", StringComparison.OrdinalIgnoreCase) && a.Contains("="))
@@ -133,7 +133,8 @@ namespace Sylarel.Interop.Modules
                         var kv = a.Substring(4).Split(new[] { '=' }, 2);
                         SetValue(Find(f, kv[0].Trim()), kv[1].Trim());
                     }
-                    else if (a.StartsWith("click ", StringComparison.OrdinalIgnoreCase)) Click(Find(f, a.Substring(6).Trim()));
+                    else if (a.StartsWith("click ", StringComparison.OrdinalIgnoreCase)) Click(f, a.Substring(6).Trim());
+                    else if (a.StartsWith("wait ", StringComparison.OrdinalIgnoreCase)) Pump(int.Parse(a.Substring(5)));
                     else throw new InvalidOperationException($"answer '{a}' does not fit a window");
                     Pump(100);
                 }
@@ -154,8 +155,16 @@ namespace Sylarel.Interop.Modules
             Pump(50);
         }
 
-        static void Click(Control c)
+        /// <summary>A control by name, else a component field of the form (menu/bar item) by that name: PerformClick().</summary>
+        static void Click(Form f, string name)
         {
+            var c = All(f).FirstOrDefault(x => x.Name == name);
+            if (c == null)
+            {
+                for (var t = f.GetType(); t != null; t = t.BaseType)
+                    if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(f) is object o && o.GetType().GetMethod("PerformClick", Type.EmptyTypes) is MethodInfo m) { m.Invoke(o, null); return; }
+                Find(f, name);
+            }
             if (c is IButtonControl b) b.PerformClick();
             else typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
         }

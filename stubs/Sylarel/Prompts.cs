@@ -173,15 +173,39 @@ namespace Sylarel.Workflow.Utils.PropertyGridUtils
             foreach (var p in props) HostPrompt.Out.WriteLine($"  {p.Name} = {p.Converter.ConvertToInvariantString(p.GetValue(obj))}");
             for (;;)
             {
-                var a = HostPrompt.Ask(caption + " (set Name=value | ok | cancel)");
+                var a = HostPrompt.Ask(caption + " (set Name=value | edit Name | ok | cancel)");
                 if (a == null || a.Equals("cancel", StringComparison.OrdinalIgnoreCase)) return false;
                 if (a.Equals("ok", StringComparison.OrdinalIgnoreCase)) return true;
+                if (a.StartsWith("edit ", StringComparison.OrdinalIgnoreCase))
+                {   // the property's own editor (the "..." button of a grid row)
+                    var ep = props.FirstOrDefault(p => p.Name.Equals(a.Substring(5).Trim(), StringComparison.OrdinalIgnoreCase)) ?? throw new InvalidOperationException($"no property '{a.Substring(5)}'");
+                    var ed = (System.Drawing.Design.UITypeEditor)ep.GetEditor(typeof(System.Drawing.Design.UITypeEditor)) ?? throw new InvalidOperationException($"'{ep.Name}' has no editor");
+                    var old = ep.GetValue(obj);
+                    var nv = ed.EditValue(new GridContext { Instance = obj, PropertyDescriptor = ep }, new GridContext(), old);
+                    if (!Equals(nv, old)) ep.SetValue(obj, nv);
+                    HostPrompt.Out.WriteLine($"  {ep.Name} = {ep.Converter.ConvertToInvariantString(ep.GetValue(obj))}");
+                    continue;
+                }
                 if (!a.StartsWith("set ", StringComparison.OrdinalIgnoreCase) || !a.Contains("=")) throw new InvalidOperationException($"answer '{a}' does not fit the property editor");
                 var kv = a.Substring(4).Split(new[] { '=' }, 2);
                 var pd = props.FirstOrDefault(p => p.Name.Equals(kv[0].Trim(), StringComparison.OrdinalIgnoreCase) || p.DisplayName == kv[0].Trim())
                     ?? throw new InvalidOperationException($"no property '{kv[0]}'");
                 pd.SetValue(obj, pd.Converter.ConvertFromInvariantString(kv[1].Trim()));
             }
+        }
+
+        /// <summary>What a grid row hands its editor: the edited object and property, and the dialog service.</summary>
+        class GridContext : ITypeDescriptorContext, IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService
+        {
+            public object Instance { get; set; }
+            public PropertyDescriptor PropertyDescriptor { get; set; }
+            public IContainer Container => null;
+            public object GetService(Type t) => t == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null;
+            public bool OnComponentChanging() => true;
+            public void OnComponentChanged() { }
+            public void CloseDropDown() { }
+            public void DropDownControl(System.Windows.Forms.Control control) { }
+            public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.Form dialog) => dialog.ShowDialog();
         }
     }
 }
