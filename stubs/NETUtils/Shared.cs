@@ -62,22 +62,15 @@ namespace NETUtils
             TryDeserializeFromXML<T>(Serialize2XML(o), out var r);
             return r;
         }
-        /// <summary>Copies the public read/write properties and public fields of src onto dst (dst's type may be a relative of src's).</summary>
-        public static void NETCloneTo(this object src, object dst)
+        /// <summary>Copies the public read/write properties and public fields of the static type T from src onto dst
+        /// (what a derived object adds, e.g. a segment index, is not copied).</summary>
+        public static void NETCloneTo<T>(this T src, T dst)
         {
             if (src == null || dst == null) return;
-            var dt = dst.GetType();
-            foreach (var p in src.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
-            {
-                if (!p.CanRead || p.GetIndexParameters().Length > 0) continue;
-                var q = dt.GetProperty(p.Name, BindingFlags.Public | BindingFlags.Instance);
-                if (q != null && q.CanWrite && q.GetIndexParameters().Length == 0 && q.PropertyType.IsAssignableFrom(p.PropertyType)) q.SetValue(dst, p.GetValue(src));
-            }
-            foreach (var f in src.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-            {
-                var g = dt.GetField(f.Name, BindingFlags.Public | BindingFlags.Instance);
-                if (g != null && !g.IsInitOnly && g.FieldType.IsAssignableFrom(f.FieldType)) g.SetValue(dst, f.GetValue(src));
-            }
+            foreach (var p in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                if (p.CanRead && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0) p.SetValue(dst, p.GetValue(src));
+            foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+                if (!f.IsInitOnly) f.SetValue(dst, f.GetValue(src));
         }
 
         internal sealed class ActionDisposable : IDisposable

@@ -169,9 +169,10 @@ namespace Sylarel.Interop.Modules
             else typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
         }
 
-        /// <summary>Checked for check boxes, Value/EditValue when the control has one, else Text.</summary>
+        /// <summary>A list box selects the items given by index or text (a|b), check boxes take Checked, else Value/EditValue when the control has one, else Text.</summary>
         static void SetValue(Control c, string v)
         {
+            if (c is ListBox lb) { lb.ClearSelected(); foreach (var t in v.Split('|')) lb.SetSelected(int.TryParse(t, out var i) ? i : lb.FindStringExact(t), true); return; }
             foreach (var n in new[] { "Checked", "Value", "EditValue" })
             {
                 var p = c.GetType().GetProperty(n, BindingFlags.Instance | BindingFlags.Public);
