@@ -56,6 +56,8 @@ namespace Netsurf.Interop
             var nc = SylarelApplication.Current.Sylarel;
             int layer = nc.CreateOrGetNCZLayerIndex(string.IsNullOrEmpty(p.SEVLAYERNAME) ? "Şev" : p.SEVLAYERNAME);
             var tp = top.Points.ToList(); if (top.IsClosed) tp.Add(tp[0]);
+            // a line that ends on its start (closed by a repeated point) is closed too
+            bool closed = top.IsClosed || tp.Count > 2 && Math.Abs(tp[0].X - tp.Last().X) < 1e-6 && Math.Abs(tp[0].Y - tp.Last().Y) < 1e-6;
             var bp = bottom.Points.ToList(); if (bottom.IsClosed) bp.Add(bp[0]);
             double dirX = 0, dirY = 0;
             if (type == 4 && directionLine != null && directionLine.Count > 1)
@@ -70,7 +72,7 @@ namespace Netsurf.Interop
                 double len = Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
                 for (; next <= s0 + len + 1e-9; next += p.SEVDELTA)
                 {
-                    if (top.IsClosed && next >= s0 + len - 1e-9 && i + 2 == tp.Count) break; // start point again
+                    if (closed && next >= s0 + len - 1e-9 && i + 2 == tp.Count) break; // start point again
                     double f = len < 1e-12 ? 0 : (next - s0) / len;
                     var P = new Coor(a.X + (b.X - a.X) * f, a.Y + (b.Y - a.Y) * f, a.Z + (b.Z - a.Z) * f);
                     var Q = (dirX != 0 || dirY != 0) ? Ray(P, dirX, dirY, bp) ?? Nearest(P, bp) : Nearest(P, bp);

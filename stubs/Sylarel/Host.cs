@@ -139,7 +139,7 @@ namespace Sylarel.Interop.Modules
                     Pump(100);
                 }
             }
-            catch (Exception e) { Out.WriteLine($"[exception] {e.Message}"); failed = true; if (!f.IsDisposed) Press(f, DialogResult.Cancel); }
+            catch (Exception e) { Out.WriteLine($"[exception] {(e.InnerException ?? e).Message}"); failed = true; if (!f.IsDisposed) Press(f, DialogResult.Cancel); }
             finally { answering.Remove(f); }
         }
 

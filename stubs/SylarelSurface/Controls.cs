@@ -39,12 +39,13 @@ namespace Sylarel.Surface
         /// <summary>A new page, or null when a page of that name is already there.</summary>
         public TabPage AddNewTabPage(string name, string caption) =>
             VolumeTabs.TabPages.ContainsKey(name) || SectionTabs.TabPages.ContainsKey(name) ? null : new TabPage(caption) { Name = name };
-        public void AddTabPageOnVolumeControl(TabPage page, DockStyle dock) => add(VolumeTabs, page, dock);
-        public void AddTabPageOnSectionControl(TabPage page, DockStyle dock) => add(SectionTabs, page, dock);
-        static void add(TabControl tc, TabPage page, DockStyle dock)
+        public void AddTabPageOnVolumeControl(TabPage page, DockStyle dock) => add(VolumeTabs, page, dock, "Hacim");
+        public void AddTabPageOnSectionControl(TabPage page, DockStyle dock) => add(SectionTabs, page, dock, "Kesit");
+        static void add(TabControl tc, TabPage page, DockStyle dock, string where)
         {
             foreach (Control c in page.Controls) c.Dock = dock;
             tc.TabPages.Add(page);
+            Sylarel.Interop.HostPrompt.Out.WriteLine($"[tab page] {where}: {page.Text} ({string.Join(", ", page.Controls.Cast<Control>().Select(c => c.GetType().Name))})");
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Sylarel.Digger.Builder
             // the surface.
             if (lastDetailHeight == lastDetailHeight)
             {
-                if (dets.HasItem())
+                if (dets.HasItem() && dets.Last().IsValid)
                 {
                     var det2 = dets.Last();
                     var lastPntToCalc = det2.PolyLine.EndPoint;

@@ -77,7 +77,7 @@ namespace NETUtils.Graph
             if (x0 > x1) { x0 = y0 = -1; x1 = y1 = 1; }
             double w = Math.Max(x1 - x0, 1e-6), h = Math.Max(y1 - y0, 1e-6);
             if (w < 1e-3 && h < 1e-3) w = h = 1;
-            int m = Margin_Pixels + 20;
+            int m = Math.Min(Margin_Pixels + 20, Math.Min(ClientSize.Width, ClientSize.Height) / 6);
             double sw = Math.Max(10, ClientSize.Width - 2 * m), sh = Math.Max(10, ClientSize.Height - 2 * m);
             scale = Math.Min(sw / w, sh / h);
             cx = (x0 + x1) / 2; cy = (y0 + y1) / 2;

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>A cut area (C1 on KAZI, floor 8 under ground 10) and a fill area (F1 on DOLGU, 12 over it), both with flat corners.</summary>
+    public class CutAndFill
+    {
+        public const string Terrain = "layer ZEMIN\nlayer KAZI\nlayer DOLGU\ntri ZEMIN : 0,0,10 100,0,10 100,100,10\ntri ZEMIN : 0,0,10 100,100,10 0,100,10\n";
+        public readonly string Drawing = new HostRunner().Run(Terrain +
+                "pline KAZI name=C1 closed : 40,40,8 60,40,8 60,60,8 40,60,8\npline DOLGU name=F1 closed : 10,10,12 30,10,12 30,30,12 10,30,12\n",
+                "C1\n\nset cbPllSt=Düz\nok\nF1\n\nset cbPllSt=Düz\nset btnFillRight=1,-1,KD\nok\n", "1", "1").Drawing;
+
+        /// <summary>The points of every object of a kind on a layer in a written drawing.</summary>
+        public static List<double[][]> Objs(string drawing, string kind, string layer) => drawing.Split('\n')
+            .Where(l => l.StartsWith(kind + " " + layer + " ") || l.StartsWith(kind + " " + layer + "\t"))
+            .Select(l => l.Substring(l.IndexOf(" : ") + 3).Split(':')[0].Trim().Split(' ')
+                .Select(p => p.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray()).ToArray()).ToList();
+        public static double[] Box(IEnumerable<double[][]> objs)
+        {
+            var p = objs.SelectMany(o => o).ToList();
+            return new[] { p.Min(q => q[0]), p.Min(q => q[1]), p.Max(q => q[0]), p.Max(q => q[1]), p.Min(q => q[2]), p.Max(q => q[2]) }.Select(v => System.Math.Round(v, 3)).ToArray();
+        }
+    }
+
+    /// <summary>Jobs 7 and 8: Apply from the ribbon and by layer filter from the command line.</summary>
+    public class ApplyTests : IClassFixture<CutAndFill>
+    {
+        readonly CutAndFill f;
+        public ApplyTests(CutAndFill f) { this.f = f; }
+
+        [Fact]
+        public void Surfaces_CutSlopeUpAndFillSlopeDownToTheGround_WithCodeLines()
+        {
+            var d = new HostRunner().Run(f.Drawing, "C1 F1\n0\n", "6").Drawing;
+            Assert.Equal(new[] { 38.0, 38, 62, 62, 8, 10 }, CutAndFill.Box(CutAndFill.Objs(d, "tri", "KP_YÜZEY_YARMA")));
+            Assert.Equal(new[] { 8.0, 8, 32, 32, 10, 12 }, CutAndFill.Box(CutAndFill.Objs(d, "tri", "KP_YÜZEY_DOLGU")));
+            Assert.Equal(new[] { 38.0, 38, 62, 62, 10, 10 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_KY")));
+            Assert.Equal(new[] { 8.0, 8, 32, 32, 10, 10 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_KD")));
+            Assert.Contains("pline KPÇİZ_BAŞLANGIÇ", d);
+            Assert.Contains("tri KP_YÜZEY_DIŞ", d);
+        }
+
+        [Fact]
+        public void Lines_DrawOnlyTheCodeLines()
+        {
+            var d = new HostRunner().Run(f.Drawing, "C1\n1\n", "6").Drawing;
+            Assert.Contains("pline KPÇİZ_KY", d);
+            Assert.DoesNotContain("KP_YÜZEY", d);
+        }
+
+        [Fact]
+        public void Command_AppliesTheDefinitionsOnMatchingLayers_AndAFilterMatchingNoneChangesNothing()
+        {
+            var h = new HostRunner().Run(f.Drawing, "", "DIGGER SURFACE KAZI");
+            Assert.Contains("tri KP_YÜZEY_YARMA", h.Drawing);
+            Assert.DoesNotContain("KP_YÜZEY_DOLGU", h.Drawing);
+            h.Run(f.Drawing, "", "DIGGER LINES XYZ*");
+            Assert.Contains("UnsuccessfulParse", h.Output);
+            Assert.DoesNotContain("KP", h.Drawing.Replace("KAZI", ""));
+        }
+
+        [Fact]
+        public void SlopingTerrain_OneAreaGivesBothCutAndFill()
+        {
+            var d = new HostRunner().Run("layer ZEMIN\nlayer YOL\ntri ZEMIN : 0,0,0 100,0,20 100,100,20\ntri ZEMIN : 0,0,0 100,100,20 0,100,0\n" +
+                "pline YOL name=S1 closed : 40,40,10 60,40,10 60,60,10 40,60,10\n", "S1\n\nok\n", "1").Then("S1\n0\n", "6").Drawing;
+            Assert.Contains("tri KP_YÜZEY_YARMA", d);
+            Assert.Contains("tri KP_YÜZEY_DOLGU", d);
+        }
+
+        [Fact]
+        public void ADefinitionTextThatDoesNotParse_GivesTheErrorMessage_AndNoSurface()
+        {
+            var h = new HostRunner().Run(CutAndFill.Terrain + "pline KAZI name=C1 closed : 40,40,8 60,40,8 60,60,8 40,60,8\n", "C1\n\nset btnCutRight=abc\nok\n", "1");
+            h.Then("C1\n0\n0\n", "6");
+            Assert.Contains("Tanım içeriğinde hata olduğu için uygulama yüzeyi oluşturulamadı!", h.Output);
+            Assert.DoesNotContain("KP_YÜZEY_YARMA", h.Drawing);
+        }
+    }
+}
