@@ -79,5 +79,21 @@ namespace Tests
             Assert.Contains("Tanım içeriğinde hata olduğu için uygulama yüzeyi oluşturulamadı!", h.Output);
             Assert.DoesNotContain("KP_YÜZEY_YARMA", h.Drawing);
         }
+
+        [Fact]
+        public void EachFormOfTheDefinitionText_GivesItsStep()
+        {
+            var h = new HostRunner().Run(CutAndFill.Terrain + "pline KAZI name=A closed : 10,10,8 20,10,8 20,20,8 10,20,8\n" +
+                "pline KAZI name=B closed : 40,10,8 50,10,8 50,20,8 40,20,8\npline KAZI name=C closed : 70,10,8 80,10,8 80,20,8 70,20,8\n" +
+                "pline KAZI name=D closed : 10,50,8 20,50,8 20,60,8 10,60,8\n",
+                "A\n\nset cbPllSt=Düz\nset btnPlatRight=Z=9Y@45D,PA\nok\nB\n\nset cbPllSt=Düz\nset btnPlatRight=Z=9Y%50,PB\nok\n" +
+                "C\n\nset cbPllSt=Düz\nset btnPlatRight=Z=9Y,3,PC\nok\nD\n\nset cbPllSt=Düz\nset btnPlatRight=1,0.5,PD;2@-45D,PE\nok\n", "1", "1", "1", "1");
+            var d = h.Then("A B C D\n1\n", "6").Drawing;
+            Assert.Equal(new[] { 9.0, 9, 21, 21, 9, 9 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_PA")));
+            Assert.Equal(new[] { 38.0, 8, 52, 22, 9, 9 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_PB")));
+            Assert.Equal(new[] { 67.0, 7, 83, 23, 9, 9 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_PC")));
+            Assert.Equal(new[] { 9.0, 49, 21, 61, 8.5, 8.5 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_PD")));
+            Assert.Equal(new[] { 7.0, 47, 23, 63, 6.5, 6.5 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_PE")));
+        }
     }
 }
