@@ -66,7 +66,7 @@ namespace Sylarel.Interop.Modules
             return failed ? 1 : rc;
         }
 
-        /// <summary>A ribbon id (through the module's ISylarelOnCommand), "selectall" (the host's select-all command:
+        /// <summary>A ribbon id (through the module's ISylarelOnCommand), "call Ns.Type.Method [text]" (a public static method), "selectall" (the host's select-all command:
         /// event callbacks, then the next selection takes every object), or a typed command line.</summary>
         public static void RunStep(string step)
         {
@@ -75,6 +75,14 @@ namespace Sylarel.Interop.Modules
             {
                 app.FireSelectAll();
                 SylarelInteropExtensions.SelectAllPending = true;
+            }
+            else if (step.StartsWith("call ", StringComparison.OrdinalIgnoreCase))
+            {   // another module calling a public static method of a loaded assembly: "call Ns.Type.Method [text argument]"
+                var w = step.Substring(5).Trim().Split(new[] { ' ' }, 2);
+                int dot = w[0].LastIndexOf('.');
+                var t = AppDomain.CurrentDomain.GetAssemblies().Select(x => x.GetType(w[0].Substring(0, dot))).FirstOrDefault(x => x != null) ?? throw new InvalidOperationException("no type " + w[0].Substring(0, dot));
+                var mi = t.GetMethods(BindingFlags.Public | BindingFlags.Static).First(x => x.Name == w[0].Substring(dot + 1) && x.GetParameters().Length == w.Length - 1);
+                Out.WriteLine($"[call] {w[0]} -> {mi.Invoke(null, w.Skip(1).ToArray<object>()) ?? "done"}");
             }
             else if (int.TryParse(step, out var id))
             {
@@ -125,7 +133,7 @@ namespace Sylarel.Interop.Modules
             {
                 while (!f.IsDisposed && f.Visible)
                 {
-                    var a = HostPrompt.Ask($"window '{f.Text}' (set NAME=VALUE | click NAME | wait MS | ok | cancel)");
+                    var a = HostPrompt.Ask($"window '{f.Text}' (set NAME=VALUE | click NAME | wait MS | run STEP | ok | cancel)");
                     if (a == null || a.Equals("cancel", StringComparison.OrdinalIgnoreCase)) { Press(f, DialogResult.Cancel); break; }
                     if (a.Equals("ok", StringComparison.OrdinalIgnoreCase)) { Press(f, DialogResult.OK); break; }
                     if (a.StartsWith("set ", StringComparison.OrdinalIgnoreCase) && a.Contains("="))
@@ -135,6 +143,7 @@ namespace Sylarel.Interop.Modules
                     }
                     else if (a.StartsWith("click ", StringComparison.OrdinalIgnoreCase)) Click(f, a.Substring(6).Trim());
                     else if (a.StartsWith("wait ", StringComparison.OrdinalIgnoreCase)) Pump(int.Parse(a.Substring(5)));
+                    else if (a.StartsWith("run ", StringComparison.OrdinalIgnoreCase)) { Out.WriteLine("== step " + a.Substring(4)); RunStep(a.Substring(4).Trim()); }
                     else throw new InvalidOperationException($"answer '{a}' does not fit a window");
                     Pump(100);
                 }
@@ -172,7 +181,13 @@ namespace Sylarel.Interop.Modules
         /// <summary>A list box selects the items given by index or text (a|b), check boxes take Checked, else Value/EditValue when the control has one, else Text.</summary>
         static void SetValue(Control c, string v)
         {
-            if (c is ListBox lb) { lb.ClearSelected(); foreach (var t in v.Split('|')) lb.SetSelected(int.TryParse(t, out var i) ? i : lb.FindStringExact(t), true); return; }
+            if (c is ListBox lb)
+            {
+                var ix = v.Split('|').Select(t => int.TryParse(t, out var i) ? i : lb.FindStringExact(t)).ToList();
+                lb.SelectedIndex = ix[0]; // as a click: this item alone
+                foreach (var i in ix.Skip(1)) lb.SetSelected(i, true);
+                return;
+            }
             foreach (var n in new[] { "Checked", "Value", "EditValue" })
             {
                 var p = c.GetType().GetProperty(n, BindingFlags.Instance | BindingFlags.Public);

@@ -1007,7 +1007,7 @@ namespace Sylarel.Digger.PntBased
             if (dlg.ShowModal() && !name.IsNullOrEmpty2(true) && def.Project.FindDef(name) == null)
             {
                 DiggerManager.SetObjName(ref obj, name);
-                def.ObjName = name;
+                def.ObjName = name; def.Pair?.ObjNameChanged();
                 def.Project.SaveToNCZ();
                 model2GUI(true);
             }
