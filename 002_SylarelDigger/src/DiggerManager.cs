@@ -1089,19 +1089,19 @@ namespace Sylarel.Digger
                 if (!changeAll)
                 {
                     string msg = string.Format(ml.ml_string(64, ("Seçilen {0} bir '{1}' tanımı yapılmış. Değiştirmek istiyor musunuz?")), isClosed ? ml.ml_string(65, ("alana")) : ml.ml_string(66, ("çizgiye")), item.StyleName);
-                    // Button result indices: 0 replaces and also sets changeAll, so later
-                    // conflicts are replaced without asking. 1 replaces only this definition, 2
+                    // Button result indices: 1 (yes to all) replaces and also sets changeAll, so later
+                    // conflicts are replaced without asking. 0 (yes) replaces only this definition, 2
                     // skips the object, and any other value stops the whole selection.
                     int retCgg = msg.NC_GetMessage2(ButtonType.yes, ButtonType.yesToAll, ButtonType.no, ButtonType.cancel);
 
-                    if (retCgg == 0)
+                    if (retCgg == 1)
                     {
                         changeAll = true;
                         prj.Defs.Remove(item);
                         def = (T)createFunc(prj, objName, st, item); prj.Defs.Add(def);
                         dicSelected.Add(objName, false); return SylarelResult.OkSelectionAccepted;
                     }
-                    else if (retCgg == 1)
+                    else if (retCgg == 0)
                     {
                         prj.Defs.Remove(item);
                         def = (T)createFunc(prj, objName, st, item); prj.Defs.Add(def);
@@ -1135,7 +1135,7 @@ namespace Sylarel.Digger
                 const string Msg = ("Seçilen {0} farklı bir '{1}' tanımı yapılmış. Değiştirmek istiyor musunuz?");
                 var m = String.Format(ml.ml_string(67, (Msg)), isClosed ? ml.ml_string(65, ("alana")) : ml.ml_string(66, ("çizgiye")), item.StyleName);
                 int ret0 = m.NC_GetMessage2(ButtonType.yes, ButtonType.yesToAll, ButtonType.no, ButtonType.cancel);
-                if (ret0 == 0)
+                if (ret0 == 1)
                 {
                     changeAll = true;
                     prj.Defs.Remove(item);
@@ -1144,7 +1144,7 @@ namespace Sylarel.Digger
                     dicSelected.Add(objName, false);
                     return SylarelResult.OkSelectionAccepted;
                 }
-                else if (ret0 == 1)
+                else if (ret0 == 0)
                 {
                     prj.Defs.Remove(item);
                     def = (T)createFunc(prj, objName, st, item);

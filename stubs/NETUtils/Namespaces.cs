@@ -1,7 +1,6 @@
-// Stand-in for the host maker's NETUtils library: namespaces the module's files import without using a member of them (one marker each so the imports resolve), and small helpers.
+// Stand-in for the host maker's NETUtils library: small helpers (progress bar, variable replacement, tuples, a no-op disposable) (own code written from the module's calls).
 using System.Text.RegularExpressions;
 
-namespace NETUtils.Collections.Extensions { public static class CollectionsExtensionsNamespace { } }
 namespace NETUtils.NMathUtils
 {
     /// <summary>The host's progress bar: a caption and a running value between Minimum and Maximum (kept, not drawn).</summary>
@@ -18,10 +17,6 @@ namespace NETUtils.NMathUtils
         }
     }
 }
-namespace NETUtils.Projection { public static class ProjectionNamespace { } }
-namespace NETUtils.Base { public static class BaseNamespace { } }
-namespace NETUtils.Extensions { public static class ExtensionsNamespace { } }
-namespace NETUtils.Mathematical { public static class MathematicalNamespace { } }
 
 namespace NETUtils.MathNET
 {

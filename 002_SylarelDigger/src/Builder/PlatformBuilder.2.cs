@@ -1,7 +1,6 @@
 using Sylarel.Interop;
 using NETUtils;
 using NETUtils.Collections;
-using NETUtils.Collections.Extensions;
 using NETUtils.Geometry;
 using NETUtils.Geometry.Relative;
 using System;

@@ -1,5 +1,4 @@
 using NETUtils;
-using NETUtils.Collections.Extensions;
 using NETUtils.Geometry;
 using NETUtils.Geometry.Relative;
 using System;

@@ -10,7 +10,6 @@ using Sylarel.Interop;
 using Sylarel.Interop.NMath;
 using NETUtils.Highlight;
 using Sylarel.Surface;
-using NETUtils.GUI.GraphNew;
 using NETUtils.GUI.Basic;
 using NETUtils.API;
 

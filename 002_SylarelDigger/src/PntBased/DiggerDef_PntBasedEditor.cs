@@ -9,17 +9,14 @@ using DevExpress.XtraEditors.Repository;
 using NETUtils;
 using NETUtils.Geometry;
 using NETUtils.GUI;
-using NETUtils.GUI.Utils;
 using NETUtils.Graph;
 using NETUtils.Highlight;
-using NETUtils.Projection;
 using Sylarel.Digger.Editor;
 using Sylarel.Digger.Properties;
 using Sylarel.Digger.Utils;
 using Sylarel.Interop;
 using Sylarel.Interop.Extensions;
 using gml = MultiLang.ml;
-using NETUtils.Base;
 using NETUtils.GUI.Basic;
 using System.ComponentModel;
 

@@ -12,7 +12,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Xml.Serialization;
 using Sylarel.Digger.PntBased;
-using NETUtils.Extensions;
 
 namespace Sylarel.Digger.ToGround
 {

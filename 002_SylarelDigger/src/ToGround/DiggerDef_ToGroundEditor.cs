@@ -13,11 +13,9 @@ using NETUtils;
 using NETUtils.Geometry;
 using NETUtils.Graph;
 using NETUtils.Highlight;
-using NETUtils.Mathematical;
 using NETUtils.Utils;
 using Sylarel.Digger.Editor;
 using Sylarel.Digger.Utils;
-using NETUtils.GUI.Components;
 
 namespace Sylarel.Digger.ToGround
 {
