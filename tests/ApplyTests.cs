@@ -95,5 +95,17 @@ namespace Tests
             Assert.Equal(new[] { 9.0, 49, 21, 61, 8.5, 8.5 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_PD")));
             Assert.Equal(new[] { 7.0, 47, 23, 63, 6.5, 6.5 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_PE")));
         }
+
+        [Fact]
+        public void PointBased_SlopesBlendBetweenTheStations()
+        {
+            var h = new HostRunner().Run(CutAndFill.Terrain + "pline KAZI name=PL : 0,10,8 40,10,8\n",
+                "PL\n\nset btnCutLeft=1,2,KY\nclick lblLink_NewPnt\n40,10\nset btnCutLeft=3,1,KY\nok\n", "--v77", "1");
+            var ky = CutAndFill.Objs(h.Then("PL\n0\n", "6").Drawing, "pline", "KPÇİZ_KY").Single();
+            double yAt(double x) => ky.Single(p => System.Math.Abs(p[0] - x) < 1e-6)[1];
+            Assert.Equal(11, yAt(0), 3);
+            Assert.Equal(13.5, yAt(20), 3);
+            Assert.Equal(16, yAt(40), 3);
+        }
     }
 }

@@ -82,12 +82,12 @@ namespace Sylarel.Digger.PntBased
                         if (det.Parent != this)
                         {
                             det.Parent = this;
-                            det.Pair = Pair;
                         }
+                        det.Pair = Pair;
                     }
                     // Duplicates are judged by ToString, so two details with the same text
-                    // collapse to the first one kept.
-                    _Dets = new CollectionBase<PntBasedDetails>(_Dets.DistinctBy((d) => { return d.ToString(); }));
+                    // collapse to the last one added (a loaded detail replaces the default one).
+                    _Dets = new CollectionBase<PntBasedDetails>(_Dets.AsEnumerable().Reverse().DistinctBy((d) => { return d.ToString(); }));
                     _Dets.Sort();
                     _last__DetailsCount = _Dets.Count;
                 }
