@@ -15,6 +15,7 @@ namespace Tests
         public string Drawing { get; private set; }
         public string DataPath { get; }
         readonly string dir;
+        int runs;
 
         public HostRunner()
         {
@@ -44,6 +45,7 @@ namespace Tests
                 Output = p.StandardOutput.ReadToEnd() + err.Result;
                 if (!p.WaitForExit(300000)) { p.Kill(); throw new TimeoutException(Output); }
             }
+            File.WriteAllText(Path.Combine(dir, $"run{++runs}.log"), sb + "\n" + Output);
             Drawing = File.Exists(outFile) ? File.ReadAllText(outFile) : "";
             return this;
         }
