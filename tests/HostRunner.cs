@@ -16,6 +16,7 @@ namespace Tests
         public string DataPath { get; }
         readonly string dir;
         int runs;
+        bool crashed, retried;
 
         public HostRunner()
         {
@@ -44,8 +45,11 @@ namespace Tests
                 var err = p.StandardError.ReadToEndAsync();
                 Output = p.StandardOutput.ReadToEnd() + err.Result;
                 if (!p.WaitForExit(300000)) { p.Kill(); throw new TimeoutException(Output); }
+                crashed = p.ExitCode >= 128;
             }
             File.WriteAllText(Path.Combine(dir, $"run{++runs}.log"), sb + "\n" + Output);
+            // mono itself dying of a signal (seen rarely under X with many processes) is not the module's result: once more
+            if (crashed && !retried) { retried = true; Console.Error.WriteLine("host run crashed, again: " + sb); return Run(drawing, answers, args); }
             Drawing = File.Exists(outFile) ? File.ReadAllText(outFile) : "";
             return this;
         }
