@@ -1004,7 +1004,8 @@ namespace Sylarel.Digger.PntBased
             if (dlg.ShowModal() && !name.IsNullOrEmpty2(true) && def.Project.FindDef(name) == null)
             {
                 DiggerManager.SetObjName(ref obj, name);
-                def.ObjName = name; def.Pair?.ObjNameChanged();
+                def.ObjName = name;
+                def.Pair?.ObjNameChanged();
                 def.Project.SaveToNCZ();
                 model2GUI(true);
             }
