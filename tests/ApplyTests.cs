@@ -78,6 +78,43 @@ namespace Tests
             h.Then("C1\n0\n0\n", "6");
             Assert.Contains("Tanım içeriğinde hata olduğu için uygulama yüzeyi oluşturulamadı!", h.Output);
             Assert.DoesNotContain("KP_YÜZEY_YARMA", h.Drawing);
+            h.Run(CutAndFill.Terrain + "pline KAZI name=C1 closed : 40,40,8 60,40,8 60,60,8 40,60,8\n", "C1\n\nset btnCutRight=abc\nok\n", "--v77", "1");
+            h.Then("C1\n0\n0\n", "--v77", "6");
+            Assert.Contains("Tanım içeriğinde hata olduğu için uygulama yüzeyi oluşturulamadı!", h.Output);
+            Assert.DoesNotContain("KP_YÜZEY_YARMA", h.Drawing);
+        }
+
+        [Fact]
+        public void AnInwardStepTooWideToOffset_EndsThatSide_AndTheRestIsApplied()
+        {
+            var h = new HostRunner().Run(CutAndFill.Terrain + "pline KAZI name=P closed : 10,10,8 30,10,8 30,30,8 10,30,8\npline KAZI name=G closed : 40,40,8 60,40,8 60,60,8 40,60,8\n",
+                "P\n\nset btnPlatLeft=15,0,PX\nok\nG\n\nset btnCutLeft=6,1,KY\nok\n", "1", "1");
+            h.Then("P G\n0\n", "6");
+            Assert.DoesNotContain("[error]", h.Output);
+            Assert.Equal(new[] { 8.0, 8, 62, 62, 10, 10 }, CutAndFill.Box(CutAndFill.Objs(h.Drawing, "pline", "KPÇİZ_KY")));
+            Assert.Contains("tri KP_YÜZEY_YARMA", h.Drawing);
+        }
+
+        [Fact]
+        public void ACutCodeRepeatedUpToTheGround_IsDrawnAtTheLastLevelOnly_AndHatchedFromThereToTheBase()
+        {
+            var h = new HostRunner().Run(CutAndFill.Terrain + "pline KAZI name=C1 closed : 40,40,6 60,40,6 60,60,6 40,60,6\n",
+                "C1\n\nset cbPllSt=Düz\nset btnCutRight=1,1,KY;1,1,KY\nok\nset SlopeHatchCanBeApplied=True\nok\nC1\n0\n", "1", "11", "6");
+            Assert.Equal(new[] { 36.0, 36, 64, 64, 10, 10 }, CutAndFill.Box(CutAndFill.Objs(h.Drawing, "pline", "KPÇİZ_KY")));
+            Assert.Single(CutAndFill.Objs(h.Drawing, "pline", "KPÇİZ_KY"));
+            // a tick every 2 m along the 4 x 28 m daylight line, full to the base (Z 6) and half to Z 8 in turn
+            Assert.Equal(28, CutAndFill.Objs(h.Drawing, "line", "KPŞEV_KY").Count(t => t[1][2] == 6));
+            Assert.Equal(28, CutAndFill.Objs(h.Drawing, "line", "KPŞEV_KY").Count(t => t[1][2] == 8));
+        }
+
+        [Fact]
+        public void ASubDefinition_HoldsFromHalfTheSamplingDistanceOffTheSegmentEnds()
+        {
+            var h = new HostRunner().Run(CutAndFill.Terrain + "pline KAZI name=C1 closed : 40,40,8 60,40,8 60,60,8 40,60,8\n",
+                "C1\n\nset cbPllSt=Düz\nclick tsNewSubItem\n50,39\nset btnCutRight=2,1,KY\nok\nC1\n1\n", "1", "6");
+            var ky = CutAndFill.Objs(h.Drawing, "pline", "KPÇİZ_KY").Single();
+            // sampling 5: the sub-definition's 4 m offset starts 2.5 m from each end of the bottom segment
+            Assert.Equal(new[] { 42.5, 47.5, 52.5, 57.5 }, ky.Where(p => p[1] == 36).Select(p => p[0]));
         }
 
         [Fact]

@@ -59,6 +59,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ToGround_MainAndSubSelected_WithTheSubFocused_EditsTheSubOnly()
+        {
+            var d = Defs(new HostRunner().Run(Areas, "A1\n\nclick tsNewSubItem\n50,39\nset listBoxDef=1|0\nset btnCutRight=2,1,KY\nok\n", "1").Drawing);
+            Assert.Equal("1,1,KY", (string)d["A1"].Element("MainDef").Element("Cut_LeftOut"));
+            Assert.Equal(new[] { "2,1,KY" }, Cuts(d["A1"], "ToGroundSubDetails"));
+        }
+
+        [Fact]
+        public void PntBased_WithNothingSelected_RepaintsChoosesAndAddsAnObjectAndAPoint()
+        {
+            var h = new HostRunner().Run(Areas, "A1\n\nset listBoxDef=-1\nwait 300\nclick btnCutLeft.Button0\n0\nclick lblLink_SelectAdd\nB1\nwait 300\n" +
+                "set listBoxDef=-1\nclick tsMovePnt\nclick lblLink_ApplyStyleToOtherObjs\nclick lblLink_NewPnt\n60,50\nwait 300\nok\n", "--v77", "1");
+            Assert.DoesNotContain("[exception]", h.Output);
+            Assert.DoesNotContain("NullReferenceException", h.Output);
+            var d = Defs(h.Drawing);
+            Assert.Equal(new[] { "A1", "B1" }, d.Keys);
+            Assert.Equal(new[] { "0", "30" }, d["A1"].Descendants("DistToStart2D").Select(s => s.Value));
+        }
+
+        [Fact]
         public void PntBased_SecondStationWithAnotherCutText_IsSavedBesideTheFirst()
         {
             var d = Defs(new HostRunner().Run(Areas, "A1\n\nclick lblLink_NewPnt\n60,50\nset btnCutRight=2,2,KY\nok\n", "--v77", "1").Drawing);

@@ -29,6 +29,9 @@ namespace Tests
             Assert.Equal(new[] { "A1", "B1" }, TwoDefinitions.DefNames(defs.Drawing));
             var h = new HostRunner().Run(defs.Drawing, "A1\n0\n", "5");
             Assert.Equal(new[] { "B1" }, TwoDefinitions.DefNames(h.Drawing));
+            // a second pick deselects
+            h.Run(defs.Drawing, "A1 B1 A1\n0\n", "5");
+            Assert.Equal(new[] { "A1" }, TwoDefinitions.DefNames(h.Drawing));
         }
 
         [Fact]

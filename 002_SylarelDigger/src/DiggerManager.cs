@@ -713,8 +713,9 @@ namespace Sylarel.Digger
                 }
                 );
             }
-            // Only the objects returned by the selection are deleted. The list of toggled names is
-            // used for highlighting only.
+            // Only the objects returned by the selection whose names are still toggled on are
+            // deleted, so a definition picked a second time to deselect it stays.
+            ress.RemoveAll(a => { var tmp = a; return !retval.Contains(GetObjName(ref tmp)); });
             retval.Clear();
 
             if (ress.Count > 0)
@@ -1120,7 +1121,8 @@ namespace Sylarel.Digger
                     }
                 }
                 // Once changeAll is set, a definition of a different type is replaced without a
-                // prompt. The old definition stays in prj.Defs on this path.
+                // prompt.
+                prj.Defs.Remove(item);
                 def = (T)createFunc(prj, objName, st, item); prj.Defs.Add(def);
                 dicSelected.Add(objName, false);
                 return SylarelResult.OkSelectionAccepted;

@@ -520,7 +520,8 @@ namespace Sylarel.Digger
             if (codeLines.HasItem())
             {
                 // Only the outer list is copied. Removing extra lines below changes the inner
-                // lists the caller still holds, while dropping emptied groups does not.
+                // lists the caller still holds, while dropping emptied groups does not, so the
+                // caller's list keeps its groups in step with detLines for slope hatching.
                 var codeLines2 = codeLines.ToList();
                 // Runs backwards so RemoveAt does not skip the following entry.
                 for (int i = codeLines2.Count - 1; i >= 0; i--)
@@ -582,7 +583,7 @@ namespace Sylarel.Digger
                     excludeFirst = false;
                 }
 
-                bool slopehatch = slopeHatch(codeLines2, detLines);
+                bool slopehatch = slopeHatch(codeLines, detLines);
 
                 // The drawing is regenerated only when at least one hatch was made.
                 if (slopehatch)
@@ -738,10 +739,10 @@ namespace Sylarel.Digger
 
 
                                             // After hatching, hatches on that layer that fall
-                                            // inside closed lines of the previous detail group are
-                                            // removed with the same three-probe test, including
-                                            // the ones just drawn.
-                                            foreach (var det in detLines[i - 1])
+                                            // inside closed lines of the detail group hatched
+                                            // against are removed with the same three-probe test,
+                                            // including the ones just drawn.
+                                            foreach (var det in detLines[k])
                                             {
                                                 if (det.IsClosed)
                                                 {
@@ -1020,6 +1021,9 @@ namespace Sylarel.Digger
                     sur.CleanDuplicatedPointReferences();
 
                     orgShft.Back(sur);
+                    orgShft.BackPnts2(myBounds.GetAllPoints());
+                    foreach (var rp in myBounds)
+                        rp.Update();
                 }
                 sur.Update();
             }

@@ -46,8 +46,9 @@ namespace Sylarel.Digger
             }
             void startWalking()
             {
-                // Registration is delayed by 100 ms and run on the UI thread.
-                NETUtils.Threading.Utils.SetTimeout_OnUIThread(() => this.nc.CWalker.SetExtraWalker(this), 100, true);
+                // Registration is delayed by 100 ms and run on the UI thread; a walker disposed
+                // meanwhile (its highlighter is gone) is not registered.
+                NETUtils.Threading.Utils.SetTimeout_OnUIThread(() => { if (this.hi != null) this.nc.CWalker.SetExtraWalker(this); }, 100, true);
             }
 
             /// <summary>

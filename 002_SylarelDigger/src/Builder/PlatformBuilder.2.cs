@@ -400,7 +400,8 @@ namespace Sylarel.Digger.Builder
             }
         }
       /// <summary>
-      /// Adds one offset per level until the handler flags the last detail. Each level builds on
+      /// Adds one offset per level until the handler flags the last detail or a level cannot be
+      /// offset. Each level builds on
       /// the previous offset, and every result is densified both before and after the offset.
       /// </summary>
       internal  static void BuildPlatformLines(NETPolyLine baseLine,
@@ -426,6 +427,11 @@ namespace Sylarel.Digger.Builder
                 }
                 addExtraPoints(pl, samplingDist, null);
                 var nx = getPll_Plat(samplingDist, pl, pllStOnPnt, level, detOnPoint, out var isLastDetail1, out var reflines1, out var reflines1_extra, onBeforeGetParallel);
+                // A level the parallel routine cannot offset ends the platform at the last line built.
+                if (nx == null)
+                {
+                    break;
+                }
                 level++;
                 hasDetail1 = !isLastDetail1;
                 addExtraPoints(nx, samplingDist, null);

@@ -89,8 +89,8 @@ namespace Sylarel.Digger.Builder
                     addExtraPoints(pl, samplingDist, sur);
                     var pl3 = getPll_CutFill(sur, samplingDist, pl, pllStOnPnt, level, cutDetOnPoint, fillDetOnPoint, out var isLastDetail, out var foundLonelySegBegin, out var platformRefLines, out var reflines22_extra, onBeforeGetParallel);
                     // An offset identical to its input means no point moved, so the loop has
-                    // converged.
-                    if (pl.Equivalent3D(pl3))
+                    // converged. A level the parallel routine cannot offset ends it as well.
+                    if (pl3 == null || pl.Equivalent3D(pl3))
                     {
                         break;
                     }
@@ -152,7 +152,7 @@ namespace Sylarel.Digger.Builder
                     if (codeLines.Count > 1)
                 {
                     var last_detLines = codeLines.Last();
-                    for (int k = 0, to = codeLines.Count - 2; k < to; k++)
+                    for (int k = 0, to = codeLines.Count - 1; k < to; k++)
                     {
                         foreach (var pl1 in codeLines[k])
                         {

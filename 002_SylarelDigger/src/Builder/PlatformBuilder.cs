@@ -303,7 +303,8 @@ namespace Sylarel.Digger.Builder
                 foreach (var seg1 in segs)
                 {
                     // The same segment can be visited once for each edge. The map records the
-                    // first decision so the segment is not processed again.
+                    // decision so the segment is not processed again: one that touches no edge is
+                    // decided only at the last edge, and a dropped one is recorded as false.
                     if (!map.ContainsKey(seg1))
                     {
                         var foundCount = 0;
@@ -326,12 +327,20 @@ namespace Sylarel.Digger.Builder
                                     sur.InterpolatePoint2(baseline_pnt, true);
                                 }
                             }
+                            else if (edge1 != edges.Last())
+                            {
+                                continue;
+                            }
                             map.Add(seg1, true);
+                        }
+                        else
+                        {
+                            map.Add(seg1, false);
                         }
                     }
                 }
             }
-            return map.Keys.ToList();
+            return map.Where(a => a.Value).Select(a => a.Key).ToList();
         }
         /// <summary>
         /// Offsets one base line through its platform details and then grades it to the surface.

@@ -48,7 +48,7 @@ namespace Sylarel.Digger.PntBased
 
         DiggerDef_PntBased selectedDef
         {
-            get { return selectedDet.Parent; }
+            get { return selectedDet?.Parent; }
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Sylarel.Digger.PntBased
                     e.Appearance.BackColor = col_selected;
                     e.Appearance.ForeColor = Color.White;
                 }
-                else if (((PntBasedDetails)e.Item).Parent.ObjName == selectedDef.ObjName)
+                else if (((PntBasedDetails)e.Item).Parent.ObjName == selectedDef?.ObjName)
                     e.Appearance.BackColor = col_selectedObj;
             }
         }
@@ -326,9 +326,9 @@ namespace Sylarel.Digger.PntBased
                 else
                     listBoxDef.Items[i] = items[i];
 
-            // selectedDef goes through selectedDet. Both are null when nothing is selected, so the
-            // def.IsArea() call that follows assumes an item is selected.
-            var def = selectedDef;
+            // selectedDef goes through selectedDet. Both are null when nothing is selected, and the
+            // main definition stands in then.
+            var def = selectedDef ?? md;
 
             bool isArea = def.IsArea();
             if (!NETUtils.Shared.IsSylarel77)
@@ -603,7 +603,7 @@ namespace Sylarel.Digger.PntBased
 
         void prjDefs(out IEnumerable<string> prj_platDefs, out IEnumerable<string> prj_cutDefs, out IEnumerable<string> prj_fillDefs)
         {
-            var prj = selectedDef.Project;
+            var prj = (selectedDef ?? mainDef).Project;
             prj_platDefs = _prj_platDefs(prj);
             prj_cutDefs = _prj_cutDefs(prj);
             prj_fillDefs = _prj_fillDefs(prj);
@@ -822,10 +822,10 @@ namespace Sylarel.Digger.PntBased
         {
             base.OnUpdateHighlight();
 
-            // This assumes there is a selection, because det.Parent is read without a null check.
+            // With nothing selected there is no object line, so the object info is cleared.
             var det = selectedDet;
-            var name = det.Parent.ObjName;
-            var pl1 = det.GetPolyLine(false);
+            var name = det?.Parent.ObjName;
+            var pl1 = det?.GetPolyLine(false);
 
             if (pl1 != null)
             {
@@ -904,12 +904,12 @@ namespace Sylarel.Digger.PntBased
 
                         if (retDet != null)
                         {
-                            // When isNew is false, the selected detail's settings are copied into
-                            // retDet, retDet is added to its parent's Dets, and the list is
-                            // rebuilt before selecting it.
+                            // When isNew is false, the selected detail's settings, if one is
+                            // selected, are copied into retDet, retDet is added to its parent's
+                            // Dets, and the list is rebuilt before selecting it.
                             if (!isNew)
                             {
-                                selectedDet.CloneTo(retDet);
+                                selectedDet?.CloneTo(retDet);
 
                                 retDef.Dets.Add(retDet);
                                 model2GUI(true);
@@ -935,7 +935,7 @@ namespace Sylarel.Digger.PntBased
                     var nc = DiggerManager.NC;
 
                     NETPoint pnt;
-                    if (nc.Sylarel.SelectNETPoint(gml.ml_string(250, "Noktanın yeni konumunu belirleyin..."), out pnt, NcCursors.NC_CUR_PNT, null))
+                    if (selectedDet != null && nc.Sylarel.SelectNETPoint(gml.ml_string(250, "Noktanın yeni konumunu belirleyin..."), out pnt, NcCursors.NC_CUR_PNT, null))
                     {
                         var pl = selectedDet.GetPolyLine(false);
 
@@ -973,9 +973,10 @@ namespace Sylarel.Digger.PntBased
             var def = selectedDef;
             var hasChanged = false;
             // The selected object's style and sampling distance are copied to every other object
-            // in the editor. The refresh runs only when at least one other object exists.
+            // in the editor. The refresh runs only when at least one other object exists, and
+            // nothing is copied while no object is selected.
             foreach (var odef in _defs)
-                if (def != odef)
+                if (def != null && def != odef)
                 {
                     odef.PllStyle = def.PllStyle;
                     odef.SamplingDist = def.SamplingDist;

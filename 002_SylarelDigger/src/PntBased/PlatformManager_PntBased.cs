@@ -70,15 +70,15 @@ namespace Sylarel.Digger.PntBased
                 NETSurface holeSur = null;
 
                 // Each hole is interpolated onto the surface and a copy is filtered to its
-                // outline; holeSur is overwritten each pass, so only the last hole's surface
-                // survives.
+                // outline; the copies of all holes are merged into holeSur.
                 if (holes.HasItem())
                 {
                     foreach (var item in holes)
                     {
                         item.InterpolateToSurface(surface);
-                        holeSur = surface.GetCopy();
-                        holeSur.FilterByClosedPolyLine(item, true, false, NETSurface.FilterStyle.Filter5);
+                        var holeSur1 = surface.GetCopy();
+                        holeSur1.FilterByClosedPolyLine(item, true, false, NETSurface.FilterStyle.Filter5);
+                        holeSur = holeSur == null ? holeSur1 : holeSur + holeSur1;
                     }
                 
                 }
@@ -129,12 +129,11 @@ namespace Sylarel.Digger.PntBased
 
                                                                                     getDets2(def, plc0, pnt, level, out before, out beforeRatio, out after, out afterRatio);
 
-                                                                                    // Seeds the shared default from the first lookup's
-                                                                                    // before.CutDefinition_LeftOut, cloned so later
-                                                                                    // changes to the definition do not leak into it;
-                                                                                    // before is dereferenced ahead of the null check
-                                                                                    // below.
-                                                                                    if (PlatformBuilder.defaultDef == null)
+                                                                                    // Seeds the shared default from the first lookup
+                                                                                    // that finds a before.CutDefinition_LeftOut, cloned
+                                                                                    // so later changes to the definition do not leak
+                                                                                    // into it.
+                                                                                    if (PlatformBuilder.defaultDef == null && before != null)
                                                                                     {
                                                                                         PlatformBuilder.defaultDef = new CollectionBase<IRelativeDetail>();
                                                                                         foreach (var item in before.CutDefinition_LeftOut.Details)

@@ -53,7 +53,7 @@ namespace Sylarel.Digger.SlopeHatch
                     }
 
                     ml.ml_string(252, "Bu özelliği kullanmak için Netsurf modülünün yüklü olması gerekmektedir.").NC_Message(Sylarel.Interop.Extensions.StringLi.NC_MessageType.BarMesaj);
-                    return null;
+                    return value;
                 }
             }
 

@@ -188,12 +188,11 @@ namespace Sylarel.Digger.ToGround
             return (DiggerDef_ToGround)listBoxDef.SelectedItem;
         }
         /// <summary>
-        /// Casts every selected item. Use only for a SubItem selection: if the main item is also
-        /// selected, the cast throws.
+        /// The selected sub items. The main item, if it is selected as well, is left out.
         /// </summary>
         IEnumerable<ToGroundSubDetails> getSelected_Subs()
         {
-            foreach (object item in listBoxDef.SelectedItems)
+            foreach (object item in listBoxDef.SelectedItems.OfType<ToGroundSubDetails>())
                 yield return (ToGroundSubDetails)item;
         }
 

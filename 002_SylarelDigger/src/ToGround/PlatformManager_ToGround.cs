@@ -89,7 +89,7 @@ namespace Sylarel.Digger.ToGround
                     foreach (var item0 in nitem.Segments)
                         item0.Tag = item.GetNearestSegment2D(item0.Center).Tag;
 
-                    item = nitem; //yeni itemi set ediyorum...
+                    plc0 = new NETPolyLine_Complex(new[] { nitem }, null); //yeni itemi set ediyorum...
                 }
 
 
@@ -119,13 +119,13 @@ namespace Sylarel.Digger.ToGround
                 NETSurface surHole = null;
                 if (holes.HasItem())
                 {
-                    // Only the last hole's clipped surface survives the loop, since surHole is
-                    // overwritten on each pass.
+                    // The clipped surfaces of all holes are merged into surHole.
                     foreach (var item in holes)
                     {
                         item.InterpolateToSurface(surface, PolyLineInterpolateStyle.NetsurfProof);
-                        surHole = surface.GetCopy();
-                        surHole.FilterByClosedPolyLine(item, true, false, NETSurface.FilterStyle.Inner, NETSurface.SearchType.Distance);
+                        var surHole1 = surface.GetCopy();
+                        surHole1.FilterByClosedPolyLine(item, true, false, NETSurface.FilterStyle.Inner, NETSurface.SearchType.Distance);
+                        surHole = surHole == null ? surHole1 : surHole + surHole1;
                     }
                 }
 

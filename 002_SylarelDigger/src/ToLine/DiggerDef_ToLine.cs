@@ -416,9 +416,9 @@ namespace Sylarel.Digger.ToLine
                 if (this.PllStyle != obj.PllStyle) return false;
                 if (this.SamplingDist != obj.SamplingDist) return false;
                 if (this.Style != obj.Style) return false;
-                if (!ObjName.NullProof().Equals(obj.ObjName, StringComparison.CurrentCultureIgnoreCase)) return false;
+                if (!ObjName.NullProof().Equals(obj.ObjName.NullProof(), StringComparison.CurrentCultureIgnoreCase)) return false;
                 if (this.HelperLinesLayerFiler != obj.HelperLinesLayerFiler) return false;
-                if (!ToObjName.NullProof().Equals(obj.ToObjName, StringComparison.CurrentCultureIgnoreCase)) return false;
+                if (!ToObjName.NullProof().Equals(obj.ToObjName.NullProof(), StringComparison.CurrentCultureIgnoreCase)) return false;
 
                 return true;
             }

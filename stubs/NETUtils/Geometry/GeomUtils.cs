@@ -37,6 +37,7 @@ namespace NETUtils.Geometry.Utils
         public void Forward(NETSurface sur) => ForwardPnts2(sur.Points_UniqueRef);
         void back(IEnumerable<NETPoint> pnts) { foreach (var p in pnts.ToList()) if (moved.Remove(p)) { p.X += dx; p.Y += dy; } }
         public void Back(NETSurface sur) => back(sur.Points_UniqueRef);
+        public void BackPnts2(IEnumerable<NETPoint> pnts) => back(pnts.NullProof());
         public void Dispose() => back(moved);
     }
 
