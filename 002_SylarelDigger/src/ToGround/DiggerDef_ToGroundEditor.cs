@@ -192,8 +192,8 @@ namespace Sylarel.Digger.ToGround
         /// </summary>
         IEnumerable<ToGroundSubDetails> getSelected_Subs()
         {
-            foreach (object item in listBoxDef.SelectedItems.OfType<ToGroundSubDetails>())
-                yield return (ToGroundSubDetails)item;
+            foreach (var item in listBoxDef.SelectedItems.OfType<ToGroundSubDetails>())
+                yield return item;
         }
 
         /// <summary>
