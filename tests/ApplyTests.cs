@@ -39,7 +39,8 @@ namespace Tests
             Assert.Equal(new[] { 8.0, 8, 32, 32, 10, 12 }, CutAndFill.Box(CutAndFill.Objs(d, "tri", "KP_YÜZEY_DOLGU")));
             Assert.Equal(new[] { 38.0, 38, 62, 62, 10, 10 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_KY")));
             Assert.Equal(new[] { 8.0, 8, 32, 32, 10, 10 }, CutAndFill.Box(CutAndFill.Objs(d, "pline", "KPÇİZ_KD")));
-            Assert.Contains("pline KPÇİZ_BAŞLANGIÇ", d);
+            // each definition's start line once, though both passes hold it
+            Assert.Equal(2, CutAndFill.Objs(d, "pline", "KPÇİZ_BAŞLANGIÇ").Count);
             Assert.Contains("tri KP_YÜZEY_DIŞ", d);
         }
 

@@ -331,8 +331,8 @@ namespace Sylarel.Digger
                                 }
 
                                 // Fill lines go first and are all drawn. The cut pass skips
-                                // drawing its first group, but that group still takes part in
-                                // slope hatching.
+                                // drawing the groups of start lines, which the fill pass has drawn,
+                                // but they still take part in slope hatching.
                                 __update(false, lstHoles, lstNewCodes_Fill, sur, ref lstLayer);
                                 __update(true, lstHoles_Cut, lstNewCodes_Cut, sur, ref lstLayer);
 
@@ -546,7 +546,7 @@ namespace Sylarel.Digger
 
                 foreach (var items in codeLines2)
                 {
-                    if (!excludeFirst)
+                    if (!excludeFirst || !items.Any(a => a.CODE == Constants.CODE_START))
                     {
                         foreach (RelativeCodePolyLine item in items)
                         {
@@ -578,9 +578,6 @@ namespace Sylarel.Digger
                                 }
                         }
                     }
-
-                    // Only the first remaining group is affected by excludeFirst.
-                    excludeFirst = false;
                 }
 
                 bool slopehatch = slopeHatch(codeLines, detLines);
