@@ -25,7 +25,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Jobs 7 and 8: Apply from the ribbon and by layer filter from the command line.</summary>
+    /// <summary>Apply from the ribbon and by layer filter from the command line.</summary>
     public class ApplyTests : IClassFixture<CutAndFill>
     {
         readonly CutAndFill f;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 2, 3, 4 and 6: the three definition editors, driven through their windows, and EditDef.</summary>
+    /// <summary>The three definition editors, driven through their windows, and EditDef.</summary>
     public class EditorTests : IClassFixture<TwoDefinitions>
     {
         const string Areas = TwoDefinitions.Terrain + "pline YOL name=A1 closed : 40,40,8 60,40,8 60,60,8 40,60,8\npline YOL name=B1 closed : 70,70,8 80,70,8 80,80,8 70,80,8\n" +

@@ -4,11 +4,11 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 9 and 10: extending a line to a level at a fixed slope or a fixed offset.</summary>
+    /// <summary>Extending a line to a level at a fixed slope or a fixed offset.</summary>
     public class ExtendTests
     {
         [Fact]
-        public void Job9_LineToLevel5_At100Percent_BothSides()
+        public void LineToLevel5_At100Percent_BothSides()
         {
             var dwg = "layer KOT\npline KOT name=L1 : 0,0,0 10,0,0\n";
             var outp = new HostRunner().Run(dwg, "L1\n5\n100\n0\n0\n0\nok\nL1\n5\n100\n0\n0\n1\nok\n", "2", "2").Drawing;
@@ -19,7 +19,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job9_DownToALevelAboveTheLine_GivesTheMessage_AndRetries()
+        public void DownToALevelAboveTheLine_GivesTheMessage_AndRetries()
         {
             var h = new HostRunner().Run("layer KOT\npline KOT name=L1 : 0,0,0 10,0,0\n", "L1\n5\n100\n0\n1\n0\nok\n0\n5\n100\n0\n0\n0\nok\n", "2");
             Assert.Contains("maksimum kot", h.Output);
@@ -27,7 +27,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_SquareToLevel2_Offset3_Outside_Flat()
+        public void SquareToLevel2_Offset3_Outside_Flat()
         {
             var dwg = "layer KOT\npline KOT name=S1 closed : 0,0,0 0,10,0 10,10,0 10,0,0\n";
             var outp = new HostRunner().Run(dwg, "S1\n2\n3\n0\n0\n0\nok\n", "3").Drawing;
@@ -35,7 +35,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_RoundCorners_AreArcsWithinTheAngleTolerance()
+        public void RoundCorners_AreArcsWithinTheAngleTolerance()
         {
             var dwg = "layer KOT\npline KOT name=S1 closed : 0,0,0 0,10,0 10,10,0 10,0,0\n";
             var line = new HostRunner().Run(dwg, "S1\n2\n3\n1\n0\n0\nok\n", "3").Drawing.Split('\n').Single(l => l.StartsWith("pline") && !l.Contains("name=S1"));

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 1: the module as the host loads it (lifecycle, ribbon, filter, slope library check).</summary>
+    /// <summary>The module as the host loads it (lifecycle, ribbon, filter, slope library check).</summary>
     public class ModuleTests
     {
         const string Drawing = "layer ZEMIN\ntri ZEMIN : 0,0,10 100,0,10 100,100,10\n";

@@ -17,7 +17,7 @@ namespace Tests
         public static string[] DefNames(string drawing) => Regex.Matches(drawing, "&lt;ObjName&gt;([^&]+)&lt;").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
     }
 
-    /// <summary>Jobs 5, 16, 17 and 19: deleting definitions, clearing the result, names on KP_TANIM, select all.</summary>
+    /// <summary>Deleting definitions, clearing the result, names on KP_TANIM, select all.</summary>
     public class ProjectTests : IClassFixture<TwoDefinitions>
     {
         readonly TwoDefinitions defs;

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 13: the process settings, edited in the host's property editor and kept as the default; Apply follows them (points, 3D import).</summary>
+    /// <summary>The process settings, edited in the host's property editor and kept as the default; Apply follows them (points, 3D import).</summary>
     public class SettingsTests : IClassFixture<TwoDefinitions>
     {
         readonly TwoDefinitions defs;

@@ -20,11 +20,11 @@ namespace Tests
         }
     }
 
-    /// <summary>Jobs 11, 12, 14, 15, 18 and the slope hatch of Apply.</summary>
-    public class SurfaceJobTests : IClassFixture<CutPit>
+    /// <summary>Volumes, sections, edit Z, the slope hatch and its codes, and the slope hatch of Apply.</summary>
+    public class SurfaceTests : IClassFixture<CutPit>
     {
         readonly CutPit pit;
-        public SurfaceJobTests(CutPit pit) { this.pit = pit; }
+        public SurfaceTests(CutPit pit) { this.pit = pit; }
         static int Count(string s, string pattern) => Regex.Matches(s, pattern, RegexOptions.Multiline).Count;
 
         [Fact]

@@ -37,7 +37,7 @@ namespace NETUtils.GUI.Forms
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            var wa = Screen.FromControl(Owner ?? (Control)this).WorkingArea;
+            var wa = Screen.FromControl(Owner ?? this).WorkingArea;
             var s = new Size(Math.Min(Math.Max(Width, MinimumSize.Width), wa.Width), Math.Min(Math.Max(Height, MinimumSize.Height), wa.Height));
             if (s != Size) Size = s;
             if (StartPosition == FormStartPosition.CenterParent && Owner != null && !Modal)

@@ -223,7 +223,7 @@ namespace NETUtils.Geometry
             }
 
             /// <summary>
-            /// Job "extend a line to a level at a fixed slope": every vertex on the right side of limitZ
+            /// Extends a line to a level at a fixed slope: every vertex on the right side of limitZ
             /// (above it going down, below it going up) goes to limitZ on a slope of angleInDegrees, to the
             /// left (or outside of a clockwise area) when leftOrOut, else to the right; other vertices stay.
             /// </summary>
@@ -233,7 +233,7 @@ namespace NETUtils.Geometry
                 if (!(tan > 1e-9)) throw new ArgumentOutOfRangeException(nameof(angleInDegrees), "The slope must be greater than 0.");
                 return limitZ_parallel(pl, toDown, leftOrOut, st, limitZ, dz => Math.Abs(dz) / tan);
             }
-            /// <summary>Job "extend a line to a level at a fixed offset": as GetParallel_LimitZ_angle with the offset dX (0: straight up or down).</summary>
+            /// <summary>Extends a line to a level at a fixed offset: as GetParallel_LimitZ_angle with the offset dX (0: straight up or down).</summary>
             public static NETPolyLine GetParallel_LimitZ_dX(NETPolyLine pl, bool toDown, bool leftOrOut, ParallelStyle st, double limitZ, double dX)
                 => limitZ_parallel(pl, toDown, leftOrOut, st, limitZ, dz => Math.Abs(dX));
 

@@ -125,10 +125,10 @@ namespace NETUtils.Geometry.Relative
     /// <summary>A text that does not parse: kept as typed, never valid.</summary>
     public class RelativeDetail_Invalid : RelativeDetail
     {
-        readonly string _t;
-        public RelativeDetail_Invalid(string text) { _t = text; }
+        readonly string _text;
+        public RelativeDetail_Invalid(string text) { _text = text; }
         public override bool IsValid => false;
-        protected override string Body => _t;
+        protected override string Body => _text;
         protected override void End(out double x, out double y) { x = y = double.NaN; }
     }
 

@@ -156,10 +156,10 @@ namespace NETUtils.Geometry
             NETPoint best = null; double bestT = double.MaxValue;
             foreach (var t in Grid.InBox(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Max(a.X, b.X), Math.Max(a.Y, b.Y)))
             {
-                var poly = ClipSegToTri(a, b, t);
-                if (poly == null) continue;
+                var range = ClipSegToTri(a, b, t);
+                if (range == null) continue;
                 // d = segment Z - plane Z is linear in the parameter: find its zero in [t0,t1].
-                double t0 = poly.Item1, t1 = poly.Item2;
+                double t0 = range.Item1, t1 = range.Item2;
                 double d(double u) { var x = a.X + (b.X - a.X) * u; var y = a.Y + (b.Y - a.Y) * u; return a.Z + (b.Z - a.Z) * u - t.InterpolateZ(x, y); }
                 double d0 = d(t0), d1 = d(t1), u0;
                 if (Math.Abs(d0) < 1e-9) u0 = t0;
