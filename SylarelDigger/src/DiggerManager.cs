@@ -651,11 +651,10 @@ namespace Sylarel.Digger
                         }
                     }
                     string m = ml.ml_string(55, ("Seçtiğiniz tanımın aynısı {0} nesnede kullanılmış. Hangileri değiştirilsin?"));
-                    int count = defs.Count;
 
                     // Answer 1 ("Seçtiğim") limits the edit to the picked definition. Any other
                     // answer edits every equivalent one.
-                    if (string.Format(m, count.ToString()).NC_GetMessage(ml.ml_string(56, ("Hepsi")), ml.ml_string(57, ("Seçtiğim"))) == 1)
+                    if (string.Format(m, defs.Count.ToString()).NC_GetMessage(ml.ml_string(56, ("Hepsi")), ml.ml_string(57, ("Seçtiğim"))) == 1)
                     {
                         defs.Clear();
                         defs.Add(def0);
@@ -675,7 +674,7 @@ namespace Sylarel.Digger
             }
 
             List<SylarelObjectEx> ress;
-            List<string> retval = new List<string>();
+            List<string> selectedNames = new List<string>();
             using (NETHighlighter hiSelect = GetNETHighlighter(HighlightType.Select))
             using (NETHighlighter hiCurrent = GetNETHighlighter(HighlightType.Brownie))
             {
@@ -684,25 +683,24 @@ namespace Sylarel.Digger
                     hiCurrent.AddObjects(item.GetHighlightObjects().ToArray());
                 }
                 string msg = ml.ml_string(58, ("Silinecek tanımları seçin..."));
-                string msg2 = (ml.ml_string(59, ("Seçilen {0} tanım silinsin mi?")));
-                string getObjNameLayers = GetExistingObjLayerNamesFilter();
-                ress = SelectObjs(msg, msg2, getObjNameLayers,
+                string selectionQuestion = (ml.ml_string(59, ("Seçilen {0} tanım silinsin mi?")));
+                ress = SelectObjs(msg, selectionQuestion, GetExistingObjLayerNamesFilter(),
                 delegate(NcApi.ISylarel6BackRef backRef0, SylarelObject o0, PPLineType p0)
                 {
                     if (IsLayerOKForObjName(o0.LayerName))
                     {
-                        string objName1 = GetObjName(ref o0, backRef0, p0, prj);
+                        string objName = GetObjName(ref o0, backRef0, p0, prj);
                         foreach (var item in pairs)
                         {
-                            if (item.Def.ObjName.Equals(objName1, StringComparison.CurrentCultureIgnoreCase))
+                            if (item.Def.ObjName.Equals(objName, StringComparison.CurrentCultureIgnoreCase))
                             {
-                                if (!retval.Contains(objName1)) { retval.Add(objName1); }
-                                else { retval.Remove(objName1); }
+                                if (!selectedNames.Contains(objName)) { selectedNames.Add(objName); }
+                                else { selectedNames.Remove(objName); }
 
                                 hiSelect.Reset();
                                 // The highlight is rebuilt from the toggled list after every pick,
                                 // so deselected names stop being shown.
-                                foreach (var item1 in retval) { hiSelect.AddObjects(NC.Sylarel.FindObjects_ObjName(Digger.DiggerManager.DefaultObjNameLayers(false), Digger.DiggerManager.DefaultObjNameCaseSet(), false, item1).ToArray()); }
+                                foreach (var item1 in selectedNames) { hiSelect.AddObjects(NC.Sylarel.FindObjects_ObjName(Digger.DiggerManager.DefaultObjNameLayers(false), Digger.DiggerManager.DefaultObjNameCaseSet(), false, item1).ToArray()); }
 
                                 return NMath.SylarelResult.OkSelectionAccepted;
                             }
@@ -715,8 +713,8 @@ namespace Sylarel.Digger
             }
             // Only the objects returned by the selection whose names are still toggled on are
             // deleted, so a definition picked a second time to deselect it stays.
-            ress.RemoveAll(a => { var tmp = a; return !retval.Contains(GetObjName(ref tmp)); });
-            retval.Clear();
+            ress.RemoveAll(a => { var tmp = a; return !selectedNames.Contains(GetObjName(ref tmp)); });
+            selectedNames.Clear();
 
             if (ress.Count > 0)
             {
@@ -1093,22 +1091,22 @@ namespace Sylarel.Digger
                     // Button result indices: 1 (yes to all) replaces and also sets changeAll, so later
                     // conflicts are replaced without asking. 0 (yes) replaces only this definition, 2
                     // skips the object, and any other value stops the whole selection.
-                    int retCgg = msg.NC_GetMessage2(ButtonType.yes, ButtonType.yesToAll, ButtonType.no, ButtonType.cancel);
+                    int ret0 = msg.NC_GetMessage2(ButtonType.yes, ButtonType.yesToAll, ButtonType.no, ButtonType.cancel);
 
-                    if (retCgg == 1)
+                    if (ret0 == 1)
                     {
                         changeAll = true;
                         prj.Defs.Remove(item);
                         def = (T)createFunc(prj, objName, st, item); prj.Defs.Add(def);
                         dicSelected.Add(objName, false); return SylarelResult.OkSelectionAccepted;
                     }
-                    else if (retCgg == 0)
+                    else if (ret0 == 0)
                     {
                         prj.Defs.Remove(item);
                         def = (T)createFunc(prj, objName, st, item); prj.Defs.Add(def);
                         dicSelected.Add(objName, false); return SylarelResult.OkSelectionAccepted;
                     }
-                    else if (retCgg == 2)
+                    else if (ret0 == 2)
                     {
                         def = default(T);
                         return SylarelResult.NotDecided;
@@ -1200,7 +1198,7 @@ namespace Sylarel.Digger
                          else { retval.Remove(curName); }
 
                          hi.Reset();
-                         foreach (var item11 in retval) { hi.AddObjects(NC.Sylarel.FindObjects_ObjName(Digger.DiggerManager.DefaultObjNameLayers(false), Digger.DiggerManager.DefaultObjNameCaseSet(), false, item11).ToArray()); }
+                         foreach (var name in retval) { hi.AddObjects(NC.Sylarel.FindObjects_ObjName(Digger.DiggerManager.DefaultObjNameLayers(false), Digger.DiggerManager.DefaultObjNameCaseSet(), false, name).ToArray()); }
                          return SylarelResult.OkSelectionAccepted;
                      }
                      return SylarelResult.NotDecided;
@@ -1243,7 +1241,7 @@ namespace Sylarel.Digger
                             }
                             hiCurrent.AddObjects(lstAdd.ToArray());
 
-                            SylarelInteropExtensions.AccHandler dlg_delg = delegate(NcApi.ISylarel6BackRef backRef0, SylarelObject o0, PPLineType p0)
+                            SylarelInteropExtensions.AccHandler acc = delegate(NcApi.ISylarel6BackRef backRef0, SylarelObject o0, PPLineType p0)
                                         {
                                             // The select-all mode accepts the first callback for
                                             // every pair. The count check keeps repeated callbacks
@@ -1293,7 +1291,7 @@ namespace Sylarel.Digger
                             // A maxSelectCount of zero or less means open-ended selection limited
                             // to layers that hold definitions. A positive value caps the number of
                             // picks.
-                            lst = maxSelectCount <= 0 ? SelectObjs(message, selectionQuestion, GetExistingObjLayerNamesFilter(), dlg_delg) : SelectObjs_Count(message, maxSelectCount,dlg_delg);
+                            lst = maxSelectCount <= 0 ? SelectObjs(message, selectionQuestion, GetExistingObjLayerNamesFilter(), acc) : SelectObjs_Count(message, maxSelectCount,acc);
                             // An empty selection means the user cancelled, so the toggled list is
                             // discarded.
                             if (lst.Count == 0) retval.Clear();
@@ -1573,42 +1571,42 @@ namespace Sylarel.Digger
             ("DG_LimitZ", 0.0);
             dlg.GetFloat(ml.ml_string(74, ("Kot"))+":", ref limitZ, SettingsNET.SylarelSensibilityType.sens100);
 
-            double angle = SettingsNET.GL_GetVariable<double>(
+            double slopePercent = SettingsNET.GL_GetVariable<double>(
             "DG_Angle", 10000.0 / 100);
-            dlg.GetFloat(ml.ml_string(75, ("Şev Eğim Yüzdesi (%)"))+":", ref angle,
+            dlg.GetFloat(ml.ml_string(75, ("Şev Eğim Yüzdesi (%)"))+":", ref slopePercent,
                 SettingsNET.SylarelSensibilityType.sens10000);
 
-            int width =
-            SettingsNET.GL_GetVariable<int>("DG_PllSt", 1); dlg.GetCombo(ml.ml_string(76, ("Köşeler"))+":", ref width, ml.ml_string(77, ("Düz|Yuvarlak")));
+            int cornerStyle =
+            SettingsNET.GL_GetVariable<int>("DG_PllSt", 1); dlg.GetCombo(ml.ml_string(76, ("Köşeler"))+":", ref cornerStyle, ml.ml_string(77, ("Düz|Yuvarlak")));
 
-            int up =
+            int direction =
                 SettingsNET.GL_GetVariable<int>("DG_PllDir", 0);
-            dlg.GetCombo(ml.ml_string(79, ("Doğrultu"))+":", ref up, ml.ml_string(80, ("Yukarı|Aşağı")));
+            dlg.GetCombo(ml.ml_string(79, ("Doğrultu"))+":", ref direction, ml.ml_string(80, ("Yukarı|Aşağı")));
 
-            int centre = SettingsNET.GL_GetVariable<int>("DG_PllSide", 0); dlg.GetCombo(ml.ml_string(81, ("Yön"))+":", ref centre, pl.IsClosed ? ml.ml_string(82, ("Dış|İç")) : ml.ml_string(83, ("Sol|Sağ")));
+            int side = SettingsNET.GL_GetVariable<int>("DG_PllSide", 0); dlg.GetCombo(ml.ml_string(81, ("Yön"))+":", ref side, pl.IsClosed ? ml.ml_string(82, ("Dış|İç")) : ml.ml_string(83, ("Sol|Sağ")));
 
             if (dlg.ShowModal())
             {
                 SettingsNET.GL_SetVariable("DG_LimitZ", limitZ);
-                SettingsNET.GL_SetVariable("DG_Angle", angle);
-                SettingsNET.GL_SetVariable("DG_PllSt", width);
-                SettingsNET.GL_SetVariable("DG_PllDir", up);
-                SettingsNET.GL_SetVariable("DG_PllSide", centre);
+                SettingsNET.GL_SetVariable("DG_Angle", slopePercent);
+                SettingsNET.GL_SetVariable("DG_PllSt", cornerStyle);
+                SettingsNET.GL_SetVariable("DG_PllDir", direction);
+                SettingsNET.GL_SetVariable("DG_PllSide", side);
 
-                if (angle > 0)
+                if (slopePercent > 0)
                 {
-                    // upBool is true when the second option of the direction combo is chosen.
-                    bool upBool = up == 1;
+                    // toDown is true when the second option of the direction combo is chosen.
+                    bool toDown = direction == 1;
 
                     int ret0 = -1;
                     // The target height is checked against the polyline's Z range for the chosen
                     // direction. Answer 0 reopens the dialog, any other answer ends without
                     // drawing, and ret0 stays -1 when there is no conflict.
-                    if (!upBool && limitZ < pl.MinZ)
+                    if (!toDown && limitZ < pl.MinZ)
                     {
                         ret0 = string.Format(ml.ml_string(84, ("Seçilen {0} minimum kot değerinden daha küçük bi kot değerine, yukarı doğrultusunda bir uzatma yapılamaz!")), pl.IsClosed ? ml.ml_string(85, ("alanın")) : ml.ml_string(86, ("çizginin"))).NC_GetMessage(ml.ml_string(87, ("Tekrar")), ml.ml_string(6, ("İptal")));
                     }
-                    else if (upBool && limitZ > pl.MaxZ)
+                    else if (toDown && limitZ > pl.MaxZ)
                     {
                         ret0 = string.Format(ml.ml_string(88, ("Seçilen {0} maksimum kot değerinden daha büyük bi kot değerine, aşağı doğrultusunda bir uzatma yapılamaz!")), pl.IsClosed ? ml.ml_string(85, ("alanın")) : ml.ml_string(86, ("çizginin"))).NC_GetMessage(ml.ml_string(87, ("Tekrar")), ml.ml_string(6, ("İptal")));
                     }
@@ -1617,29 +1615,29 @@ namespace Sylarel.Digger
                         // The slope percent is converted to degrees. For example, 100 % gives a
                         // slope of 1.0, which is 45°.
                         double cutAngle =
-                            Shared.Conv_RadiansToDegrees(Shared.Conv_SlopeToRadians(angle / 100));
+                            Shared.Conv_RadiansToDegrees(Shared.Conv_SlopeToRadians(slopePercent / 100));
 
                         // The polyline is made clockwise first, so the left/right and
-                        // outside/inside choice (centre == 0 for the first option) always means
+                        // outside/inside choice (side == 0 for the first option) always means
                         // the same side.
                         if (!pl.IsClockwise)
                         {
                             pl.SetDirection(true);
                         }
 
-                        var nPoint = NETPolyLine.ParallelManager.GetParallel_LimitZ_angle(
-                                pl, upBool, centre == 0,
-                                width == 0 ? NETPolyLine.ParallelStyle.APPROX : NETPolyLine.ParallelStyle.RPOUND, limitZ, cutAngle);
+                        var pll = NETPolyLine.ParallelManager.GetParallel_LimitZ_angle(
+                                pl, toDown, side == 0,
+                                cornerStyle == 0 ? NETPolyLine.ParallelStyle.APPROX : NETPolyLine.ParallelStyle.RPOUND, limitZ, cutAngle);
 
                         var sylaRel = SylarelApplication.Current.Sylarel;
                         NcApi.ISylarel sylarel1 = sylaRel;
-                        nPoint.Sylarel_AddPolyline2(sylarel1.GetActiveLayerIndex(), null);
+                        pll.Sylarel_AddPolyline2(sylarel1.GetActiveLayerIndex(), null);
                         BoundingBox win = sylaRel.GetWindow(WindowType.windowSize0).ToBoundingBox();
                         // The view is only widened when the new polyline is not already fully in
                         // sight. The current window is extended rather than replaced.
-                        if (!win.Contains2D((nPoint.BoundingBox3D)))
+                        if (!win.Contains2D((pll.BoundingBox3D)))
                         {
-                            win.Add(nPoint.BoundingBox3D);
+                            win.Add(pll.BoundingBox3D);
                             sylaRel.ZoomTo(win);
                         }
                     }
@@ -1694,35 +1692,35 @@ namespace Sylarel.Digger
             dlg.GetFloat(ml.ml_string(90, ("Öteleme"))+":", ref dX,
                 SettingsNET.SylarelSensibilityType.sens1 | SettingsNET.SylarelSensibilityType.zero_allowed);
 
-            int width = SettingsNET.GL_GetVariable<int>("DG_PllSt", 1);
-            dlg.GetCombo(ml.ml_string(76, ("Köşeler"))+":", ref width, ml.ml_string(77, ("Düz|Yuvarlak")));
+            int cornerStyle = SettingsNET.GL_GetVariable<int>("DG_PllSt", 1);
+            dlg.GetCombo(ml.ml_string(76, ("Köşeler"))+":", ref cornerStyle, ml.ml_string(77, ("Düz|Yuvarlak")));
 
-            int up = SettingsNET.GL_GetVariable<int>("DG_PllDir", 0);
-            dlg.GetCombo(ml.ml_string(79, ("Doğrultu"))+":", ref up, ml.ml_string(80, ("Yukarı|Aşağı")));
+            int direction = SettingsNET.GL_GetVariable<int>("DG_PllDir", 0);
+            dlg.GetCombo(ml.ml_string(79, ("Doğrultu"))+":", ref direction, ml.ml_string(80, ("Yukarı|Aşağı")));
 
             // The side defaults to the second option here but to the first in the slope variant.
-            int centre = SettingsNET.GL_GetVariable<int>("DG_PllSide", 1);
-            dlg.GetCombo(ml.ml_string(81, ("Yön"))+":", ref centre, pl.IsClosed ? ml.ml_string(82, ("Dış|İç")) : ml.ml_string(83, ("Sol|Sağ")));
+            int side = SettingsNET.GL_GetVariable<int>("DG_PllSide", 1);
+            dlg.GetCombo(ml.ml_string(81, ("Yön"))+":", ref side, pl.IsClosed ? ml.ml_string(82, ("Dış|İç")) : ml.ml_string(83, ("Sol|Sağ")));
 
             if (dlg.ShowModal())
             {
                 SettingsNET.GL_SetVariable("DG_LimitZ", limitZ);
                 SettingsNET.GL_SetVariable("DG_dX", dX);
-                SettingsNET.GL_SetVariable("DG_PllSt", width);
-                SettingsNET.GL_SetVariable("DG_PllDir", up);
-                SettingsNET.GL_SetVariable("DG_PllSide", centre);
+                SettingsNET.GL_SetVariable("DG_PllSt", cornerStyle);
+                SettingsNET.GL_SetVariable("DG_PllDir", direction);
+                SettingsNET.GL_SetVariable("DG_PllSide", side);
 
                 // Same direction mapping and Z range check as the slope variant. Here the offset
                 // dX replaces the slope, and zero is allowed.
-                bool upBool = up == 1;
+                bool toDown = direction == 1;
 
                 int ret0 = -1;
-                if (!upBool && limitZ < pl.MinZ)
+                if (!toDown && limitZ < pl.MinZ)
                 {
                     ret0 = string.Format(ml.ml_string(84, ("Seçilen {0} minimum kot değerinden daha küçük bi kot değerine, yukarı doğrultusunda bir uzatma yapılamaz!")),
                         pl.IsClosed ? ml.ml_string(85, ("alanın")) : ml.ml_string(86, ("çizginin"))).NC_GetMessage(ml.ml_string(87, ("Tekrar")), ml.ml_string(6, ("İptal")));
                 }
-                else if (upBool && limitZ > pl.MaxZ)
+                else if (toDown && limitZ > pl.MaxZ)
                 {
 
                     ret0 = string.Format(ml.ml_string(88, ("Seçilen {0} maksimum kot değerinden daha büyük bi kot değerine, aşağı doğrultusunda bir uzatma yapılamaz!")), pl.IsClosed ? ml.ml_string(85, ("alanın")) : ml.ml_string(86, ("çizginin"))).NC_GetMessage(ml.ml_string(87, ("Tekrar")), ml.ml_string(6, ("İptal")));
@@ -1735,21 +1733,21 @@ namespace Sylarel.Digger
                         pl.SetDirection(true);
                     }
 
-                    var nPoint =
+                    var pll =
                         NETPolyLine.ParallelManager.GetParallel_LimitZ_dX(
-                            pl, upBool, centre == 0,
-                            width == 0
+                            pl, toDown, side == 0,
+                            cornerStyle == 0
                                 ? NETPolyLine.ParallelStyle.APPROX
                                 : NETPolyLine.ParallelStyle.RPOUND,
                             limitZ, dX);
                     
                     var sylarel = SylarelApplication.Current.Sylarel;
                     NcApi.ISylarel sylarel1 = sylarel;
-                    nPoint.Sylarel_AddPolyline2(sylarel1.GetActiveLayerIndex(), null);
+                    pll.Sylarel_AddPolyline2(sylarel1.GetActiveLayerIndex(), null);
                     BoundingBox win = sylarel.GetWindow(WindowType.windowSize0).ToBoundingBox();
-                    if (!win.Contains2D((nPoint.BoundingBox3D)))
+                    if (!win.Contains2D((pll.BoundingBox3D)))
                     {
-                        win.Add(nPoint.BoundingBox3D);
+                        win.Add(pll.BoundingBox3D);
                         sylarel.ZoomTo(win);
                     }
                 }
