@@ -87,10 +87,8 @@ namespace Sylarel.Digger
         {
             if (pl != null && pl.Points.Count > 1)
             {
-                var nC = DiggerManager.NC;
                 NETPoint pnt = pl.Points.Last();
-                var mm = DiggerManager.GetCursorW(pnt.ToCoor());
-                var w = mm.Width;
+                var w = DiggerManager.GetCursorW(pnt.ToCoor()).Width;
                 var plLen = pl.Length2D;
                 if (plLen > w * 3)
                 {

@@ -124,7 +124,6 @@ namespace Sylarel.Digger
             pairsLst.Sort();
             for (int i = 0; i < pairsLst.Count; i++)
             {
-                var p = pairsLst[i];
                 pairs[i] = pairsLst[i];
             }
         }
@@ -149,8 +148,6 @@ namespace Sylarel.Digger
                     using (var nc_Undo = DiggerManager.NC.Sylarel.BeginUndoBlock2())
                         using (var nc_Erase = DiggerManager.CreateOrGetLayerIndex_BeginSingleton())
                         {
-                            var nc = DiggerManager.NC;
-
                             // Output layers are deleted before anything new is drawn.
                             DiggerManager.DeleteUpdateNCZLayers();
 
@@ -426,7 +423,7 @@ namespace Sylarel.Digger
 
             NETSurface subSur;
             bool added;
-            int j;
+            int layerIdx;
 
             // Splitting along the edges first means a triangle never straddles an edge, so the
             // single center test below decides the whole triangle.
@@ -435,12 +432,12 @@ namespace Sylarel.Digger
             foreach (var rpT in rps)
             {
                 added = false;
-                j = -1;
+                layerIdx = -1;
                 if (rpT.IsClosed && rpT.CODE.Contains('$'))
                 {
                     subSur = null;
 
-                    // The layer is created only when the surface has at least one triangle. j
+                    // The layer is created only when the surface has at least one triangle. layerIdx
                     // stays -1 otherwise.
                     foreach (var tr in sur.Triangles)
                     {
@@ -451,12 +448,12 @@ namespace Sylarel.Digger
                             if (layerToBeAdd == null)
                                 layerToBeAdd = new Dictionary<int, bool>();
 
-                            j = SylarelApplication.Current.Sylarel.CreateOrGetNCZLayerIndex(
+                            layerIdx = SylarelApplication.Current.Sylarel.CreateOrGetNCZLayerIndex(
                                 layerName.FormatWith(rpT.CODE.Replace("$", "")));
 
 
-                            if (!layerToBeAdd.ContainsKey(j))
-                                layerToBeAdd.Add(j, true);
+                            if (!layerToBeAdd.ContainsKey(layerIdx))
+                                layerToBeAdd.Add(layerIdx, true);
                         }
                         var center = tr.Center;
 
@@ -468,7 +465,7 @@ namespace Sylarel.Digger
                                 {
                                     if (edg.IsInside2(center))
                                     {
-                                        tr.Sylarel_AddTriangle(j);
+                                        tr.Sylarel_AddTriangle(layerIdx);
                                         break;
                                     }
                                 }
@@ -509,7 +506,7 @@ namespace Sylarel.Digger
                             foreach (var pnt in newTr.Points)
                                 subSur.InterpolatePoint2(pnt, true);
                         }
-                        newTr.Sylarel_AddTriangle(j);
+                        newTr.Sylarel_AddTriangle(layerIdx);
                     }
                 }
             }
@@ -553,13 +550,13 @@ namespace Sylarel.Digger
                             item.CleanSpikes();
 
                             var detCode = item.CODE;
-                            var i = DiggerManager.GetLinesLayerIndex(detCode);
+                            var layerIdx = DiggerManager.GetLinesLayerIndex(detCode);
 
-                            if (!lstLayer.ContainsKey(i))
-                                lstLayer.Add(i, true);
+                            if (!lstLayer.ContainsKey(layerIdx))
+                                lstLayer.Add(layerIdx, true);
 
                             item.Sylarel_AddPolyline2(
-                                  i,
+                                  layerIdx,
                                   PLineStyle.Create0(
                                       item.IsClosed,
                                       false,
@@ -574,16 +571,14 @@ namespace Sylarel.Digger
                                     // e.g. the third vertex of "X" becomes "X/3".
                                     var pName = detCode + "/" + (item.Points.IndexOf(pnt) + 1);
 
-                                    pnt.Sylarel_AddPoint(pName, pName, i);
+                                    pnt.Sylarel_AddPoint(pName, pName, layerIdx);
                                 }
                         }
                     }
                 }
 
-                bool slopehatch = slopeHatch(codeLines, detLines);
-
                 // The drawing is regenerated only when at least one hatch was made.
-                if (slopehatch)
+                if (slopeHatch(codeLines, detLines))
                     nc.Regen2(-1);
 
             }
@@ -854,13 +849,13 @@ namespace Sylarel.Digger
                         {
                             if (detRp.Points.Count > 1)
                             {
-                                var det_ClosesPoint = detRp.GetNearestPoint3D(p);
-                                var det_MinDist = det_ClosesPoint.DistanceTo3D_Squared(p);
+                                var det_ClosestPoint = detRp.GetNearestPoint3D(p);
+                                var det_MinDist = det_ClosestPoint.DistanceTo3D_Squared(p);
 
                                 if (det_MinDist < minDist)
                                 {
                                     minDist = det_MinDist;
-                                    closestPnt = det_ClosesPoint;
+                                    closestPnt = det_ClosestPoint;
                                 }
                             }
                         }

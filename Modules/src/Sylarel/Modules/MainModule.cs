@@ -299,15 +299,15 @@ namespace Sylarel.Modules
 
             ncEvents ev = new ncEvents(m_LicenseName);
 
-            string x = "*";
+            string filter = "*";
             // Outside Sylarel 7.7 the filter hides ribbon items 12, 14 and 15, giving "*
             // -(12+14+15)"; those commands exist only on 7.7.
             if(!Shared.IsSylarel77)
-                x = "* -(" + 12.ToString() + "+" + 14.ToString() + "+" + 15.ToString() + ")";
+                filter = "* -(" + ((int)cmdId.ToGround_Segment).ToString() + "+" + ((int)cmdId.AddSegmentName).ToString() + "+" + ((int)cmdId.SectionSetting).ToString() + ")";
 
             IInterfaceListSafecall det = rib.GetRIBAsGUIDetailsList(Path,
                                 m_LicenseName,
-                                x,
+                                filter,
                                 DllInstance, ev);
 
             rib.RegisterMenu(det, ev);
