@@ -373,7 +373,7 @@ namespace Sylarel.Digger.Editor
             }
         }
 
-        internal List<SylarelObjectEx> SelectLines_Click(string message, SylarelInteropExtensions.AccHandler e, int count)
+        internal List<SylarelObjectEx> SelectLines_Click(string message, SylarelInteropExtensions.AccHandler acc, int count)
         {
             try
             {
@@ -381,7 +381,7 @@ namespace Sylarel.Digger.Editor
 
                 // The finally still refreshes the highlight and reshows the form when the pick
                 // throws.
-                return DiggerManager.SelectObjs_Count(message, count, e);
+                return DiggerManager.SelectObjs_Count(message, count, acc);
 
             }
             finally

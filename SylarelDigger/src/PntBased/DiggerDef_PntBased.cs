@@ -117,7 +117,7 @@ namespace Sylarel.Digger.PntBased
         /// Finds the details on either side of a distance along one polyline and their blending
         /// weights, which always sum to 1 when a pair is found.
         /// </summary>
-        internal void FindBeforeAndAfter(int plcIndex, bool pl_isClosed, double pl_lenght, double distance, out PntBasedDetails before, out double beforeRatio, out PntBasedDetails after, out double afterRatio)
+        internal void FindBeforeAndAfter(int plcIndex, bool pl_isClosed, double pl_length, double distance, out PntBasedDetails before, out double beforeRatio, out PntBasedDetails after, out double afterRatio)
         {
             before = null;
             after = null;
@@ -158,10 +158,10 @@ namespace Sylarel.Digger.PntBased
                         before = tmpList.Last();
                         // Wrapped gap length; for length 100, last detail at 80 and first at 10
                         // the gap is 30.
-                        var tmpLenght = pl_lenght - before.DistToStart2D + after.DistToStart2D;
+                        var tmpLength = pl_length - before.DistToStart2D + after.DistToStart2D;
                         // With distance 5 that gives before weight (10-5)/30 = 0.167 and after
                         // weight 0.833.
-                        beforeRatio = (after.DistToStart2D - distance) / tmpLenght;
+                        beforeRatio = (after.DistToStart2D - distance) / tmpLength;
                         afterRatio = 1.0d - beforeRatio;
                     }
                     else
@@ -169,8 +169,8 @@ namespace Sylarel.Digger.PntBased
                         if (after == null)
                         {
                             after = tmpList[0];
-                            var tmpLenght = pl_lenght - before.DistToStart2D + after.DistToStart2D;
-                            afterRatio = (distance - before.DistToStart2D) / tmpLenght;
+                            var tmpLength = pl_length - before.DistToStart2D + after.DistToStart2D;
+                            afterRatio = (distance - before.DistToStart2D) / tmpLength;
                             beforeRatio = 1.0d - afterRatio;
                         }
                         else
@@ -340,7 +340,7 @@ namespace Sylarel.Digger.PntBased
         /// Returns an existing detail within the squared snap tolerance of the nearest base line
         /// point, or a new unattached detail at that point; null when no pair or no point is found.
         /// </summary>
-        internal PntBasedDetails CreateOfGetNearestDet(double x, double y, double snaptToExistingDistToleranceSQ, out double distSQ, out bool exists)
+        internal PntBasedDetails CreateOfGetNearestDet(double x, double y, double snapToExistingDistToleranceSQ, out double distSQ, out bool exists)
         {
             distSQ = double.MaxValue;
             exists = false;
@@ -350,7 +350,7 @@ namespace Sylarel.Digger.PntBased
                 var allPls = plc.AllPolyLines.ToList2(true);
                 var pnt0 = new NETPoint(x, y);
                 NETPoint nearestPnt = null;
-                int nearsetPL_Index = -1;
+                int nearestPL_Index = -1;
                 for (int i = 0; i < allPls.Count; i++)
                 {
                     var pl = allPls[i];
@@ -364,7 +364,7 @@ namespace Sylarel.Digger.PntBased
                         {
                             distSQ = tmp_dist2d_Squared;
                             nearestPnt = tmp;
-                            nearsetPL_Index = i;
+                            nearestPL_Index = i;
                         }
                     }
                 }
@@ -375,7 +375,7 @@ namespace Sylarel.Digger.PntBased
                         var tmpPnt = det.GetPoint();
                         if (tmpPnt != null)
                         {
-                            if (tmpPnt.DistanceTo_Squared(nearestPnt) <= snaptToExistingDistToleranceSQ)
+                            if (tmpPnt.DistanceTo_Squared(nearestPnt) <= snapToExistingDistToleranceSQ)
                             {
                                 exists = true;
                                 return det;
@@ -383,10 +383,10 @@ namespace Sylarel.Digger.PntBased
                         }
                     }
                     var ret = new PntBasedDetails();
-                    var tmpPl = allPls[nearsetPL_Index];
+                    var tmpPl = allPls[nearestPL_Index];
                     // The index refers to the position in AllPolyLines and must match the PLCIndex
                     // used by FindBeforeAndAfter.
-                    ret.PLCIndex = nearsetPL_Index;
+                    ret.PLCIndex = nearestPL_Index;
                     ret.DistToStart2D = tmpPl.DistanceFromStart2D(nearestPnt.X, nearestPnt.Y);
                     ret.Parent = this;
                     ret.Pair = Pair;

@@ -98,12 +98,12 @@ namespace Sylarel.Digger.PntBased
 
             cbPllSt_init(cbPllSt);
 
-            (btnCutLeft.Properties as RepositoryItemTextEdit).CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
-            (btnCutRight.Properties as RepositoryItemTextEdit).CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
-            (btnFillLeft.Properties as RepositoryItemTextEdit).CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
-            (btnFillRight.Properties as RepositoryItemTextEdit).CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
-            (btnPlatLeft.Properties as RepositoryItemTextEdit).CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
-            (btnPlatRight.Properties as RepositoryItemTextEdit).CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+            btnCutLeft.Properties.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+            btnCutRight.Properties.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+            btnFillLeft.Properties.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+            btnFillRight.Properties.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+            btnPlatLeft.Properties.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+            btnPlatRight.Properties.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
 
             // The editor opens on the second tab page (tabRight).
             xtraTabControl.SelectedTabPageIndex = 1;
@@ -489,7 +489,7 @@ namespace Sylarel.Digger.PntBased
                     _updateListboxSelection_IsActive = true;
                     // When the displayer lock is on, this value is passed as the zoomExtends
                     // argument, so the preview is re-fitted on every refresh.
-                    var zoomOnlyActiveOjb = displayerLocked;
+                    var zoomExtends = displayerLocked;
 
                     var det = selectedDet;
                     if (det != null)
@@ -550,7 +550,7 @@ namespace Sylarel.Digger.PntBased
                             btnFillLeft.Text = det.Fill_RightIn;
                         }
 
-                        updateDisp(det, zoomOnlyActiveOjb, Constants.CODE_START, isArea);
+                        updateDisp(det, zoomExtends, Constants.CODE_START, isArea);
                     }
                     else
                     {
@@ -569,7 +569,7 @@ namespace Sylarel.Digger.PntBased
                          null,
                          null,
                          DefType.None,
-                         zoomOnlyActiveOjb,
+                         zoomExtends,
                          Constants.CODE_START);
                     }
                 }
@@ -871,12 +871,11 @@ namespace Sylarel.Digger.PntBased
                     NETPoint pnt;
                     if (nc.Sylarel.SelectNETPoint(gml.ml_string(249, "Nokta Seçin..."), out pnt, NcCursors.NC_CUR_PNT, null))
                     {
-                        var p = pnt;
                         double minD = double.MaxValue;
                         DiggerDef_PntBased retDef = null;
                         PntBasedDetails retDet = null;
 
-                        var isNew = false;
+                        var exists = false;
 
                         // The cursor size is squared, which suggests the nearest-detail search
                         // compares squared distances. For example, a size of 2 becomes a limit of
@@ -885,29 +884,28 @@ namespace Sylarel.Digger.PntBased
                         mywalkerSizeH *= mywalkerSizeH;
 
                         // Among all objects, the detail closest to the picked point wins.
-                        foreach (var _def_ in _defs)
-                            if (_def_ != null)
+                        foreach (var def in _defs)
+                            if (def != null)
                             {
-                                var __def__ = _def_;
 
                                 double minD_;
-                                bool isNew_;
-                                var det = __def__.CreateOfGetNearestDet(p.X, p.Y, mywalkerSizeH, out minD_, out isNew_);
+                                bool exists_;
+                                var det = def.CreateOfGetNearestDet(pnt.X, pnt.Y, mywalkerSizeH, out minD_, out exists_);
                                 if (minD_ < minD)
                                 {
-                                    isNew = isNew_;
+                                    exists = exists_;
                                     minD = minD_;
-                                    retDef = __def__;
+                                    retDef = def;
                                     retDet = det;
                                 }
                             }
 
                         if (retDet != null)
                         {
-                            // When isNew is false, the selected detail's settings, if one is
+                            // When exists is false, the selected detail's settings, if one is
                             // selected, are copied into retDet, retDet is added to its parent's
                             // Dets, and the list is rebuilt before selecting it.
-                            if (!isNew)
+                            if (!exists)
                             {
                                 selectedDet?.CloneTo(retDet);
 
@@ -943,14 +941,14 @@ namespace Sylarel.Digger.PntBased
                         // distance lies on the path.
                         pnt = pl.FindNearestPointOnNearestSegment2D(pnt);
 
-                        double tmp1;
-                        bool isNew;
+                        double distSQ;
+                        bool exists;
                         // The search radius is only the tolerance, to test whether a detail
                         // already sits exactly at the snapped point. The move happens only when
-                        // isNew is false.
-                        selectedDef.CreateOfGetNearestDet(pnt.X, pnt.Y, gConstants.Epsilon, out tmp1, out isNew);
+                        // exists is false.
+                        selectedDef.CreateOfGetNearestDet(pnt.X, pnt.Y, gConstants.Epsilon, out distSQ, out exists);
 
-                        if (!isNew)
+                        if (!exists)
                         {
                             // A point is stored as its 2D distance from the start of the polyline,
                             // not as coordinates.
@@ -1025,35 +1023,35 @@ namespace Sylarel.Digger.PntBased
         class _walkerer : IDisposable
         {
             DiggerDef_PntBasedEditor _owner;
-            HiStyle? oldSt1, oldSt2, oldSt3;
+            HiStyle? oldStActive, oldStPnt, oldStActiveOrange;
 
             public _walkerer(DiggerDef_PntBasedEditor owner)
             {
                 _owner = owner;
                 _owner.init_hiPnt_ifRequired();
 
-                oldSt1 = _owner.hiActive == null ? ((HiStyle?)null) : _owner.hiActive.Style;
-                oldSt2 = _owner.hiPnt == null ? ((HiStyle?)null) : _owner.hiPnt.Style;
-                oldSt3 = _owner.hiActiveOrange == null ? ((HiStyle?)null) : _owner.hiActiveOrange.Style;
+                oldStActive = _owner.hiActive == null ? ((HiStyle?)null) : _owner.hiActive.Style;
+                oldStPnt = _owner.hiPnt == null ? ((HiStyle?)null) : _owner.hiPnt.Style;
+                oldStActiveOrange = _owner.hiActiveOrange == null ? ((HiStyle?)null) : _owner.hiActiveOrange.Style;
 
-                if (oldSt1.HasValue)
+                if (oldStActive.HasValue)
                     _owner.hiActive.Style = HiStyle.SizeZ1plus1Obj1;
-                if (oldSt2.HasValue)
+                if (oldStPnt.HasValue)
                     _owner.hiPnt.Style = HiStyle.SizeZ1plus1Obj1;
 
-                if (oldSt3.HasValue)
+                if (oldStActiveOrange.HasValue)
                     _owner.hiActiveOrange.Style = HiStyle.SizeZ1plus1Obj1;
             }
 
             public void Dispose()
             {
-                if (oldSt1.HasValue)
-                    _owner.hiActive.Style = oldSt1.Value;
-                if (oldSt2.HasValue)
-                    _owner.hiPnt.Style = oldSt2.Value;
+                if (oldStActive.HasValue)
+                    _owner.hiActive.Style = oldStActive.Value;
+                if (oldStPnt.HasValue)
+                    _owner.hiPnt.Style = oldStPnt.Value;
 
-                if (oldSt3.HasValue)
-                    _owner.hiActiveOrange.Style = oldSt3.Value;
+                if (oldStActiveOrange.HasValue)
+                    _owner.hiActiveOrange.Style = oldStActiveOrange.Value;
             }
         }
 

@@ -40,8 +40,7 @@ namespace Sylarel.Digger.PntBased
 
         public override object Clone()
         {
-            var r = this.NETClone_ByXMLSerialization();
-            return r;
+            return this.NETClone_ByXMLSerialization();
         }
 
         public override string ToString()

@@ -186,21 +186,21 @@ namespace Sylarel.Digger.ToLine
             // edge.
             if (pl.IsClosed && plTarget.IsClosed)
             {
-                int inCoutnt_pline = 0;
+                int inCount_pline = 0;
                 foreach (var p in pl.Points)
                 {
                     if (plTarget.IsInside2_noBBoxControl(p))
-                        inCoutnt_pline++;
+                        inCount_pline++;
                 }
 
-                int inCoutnt_plTarget = 0;
+                int inCount_plTarget = 0;
                 foreach (var p in plTarget.Points)
                 {
                     if (pl.IsInside2_noBBoxControl(p))
-                        inCoutnt_plTarget++;
+                        inCount_plTarget++;
                 }
 
-                if (inCoutnt_plTarget > inCoutnt_pline)
+                if (inCount_plTarget > inCount_pline)
                 {
                     edge = pl;
                     hole = plTarget;
