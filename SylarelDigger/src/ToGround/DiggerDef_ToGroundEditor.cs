@@ -534,26 +534,26 @@ namespace Sylarel.Digger.ToGround
             // All editors are reset to the neutral colour first, so only the active one keeps the
             // highlight colour.
             btnPlatLeft.BackColor = btnCutLeft.BackColor = btnFillLeft.BackColor = btnPlatRight.BackColor = btnCutRight.BackColor = btnFillRight.BackColor = System.Drawing.Color.WhiteSmoke;
-            Color selecgtedBackColor = Color.Wheat;
+            Color selectedBackColor = Color.Wheat;
             switch (currDef)
             {
                 case DefType.Cut_Left:
-                    btnCutLeft.BackColor = selecgtedBackColor;
+                    btnCutLeft.BackColor = selectedBackColor;
                     break;
                 case DefType.Cut_Right:
-                    btnCutRight.BackColor = selecgtedBackColor;
+                    btnCutRight.BackColor = selectedBackColor;
                     break;
                 case DefType.Fill_Left:
-                    btnFillLeft.BackColor = selecgtedBackColor;
+                    btnFillLeft.BackColor = selectedBackColor;
                     break;
                 case DefType.Fill_Right:
-                    btnFillRight.BackColor = selecgtedBackColor;
+                    btnFillRight.BackColor = selectedBackColor;
                     break;
                 case DefType.Plat_Left:
-                    btnPlatLeft.BackColor = selecgtedBackColor;
+                    btnPlatLeft.BackColor = selectedBackColor;
                     break;
                 case DefType.Plat_Right:
-                    btnPlatRight.BackColor = selecgtedBackColor;
+                    btnPlatRight.BackColor = selectedBackColor;
                     break;
             }
 
@@ -1000,11 +1000,11 @@ namespace Sylarel.Digger.ToGround
                         foreach (Tuple2<DiggerPair, int> src in sel_seg)
                         {
                             DiggerPair sel_pair = src.Item1;
-                            int nearestIndex = src.Item2;
+                            int segmentIndex = src.Item2;
                             ToGroundSubDetails new_d = null;
                             foreach (ToGroundSubDetails sub in subDefs)
                             {
-                                if (sub.Parent.ObjName.Equals(sel_pair.Def.ObjName, StringComparison.CurrentCultureIgnoreCase) && sub.SegmentIndex == nearestIndex)
+                                if (sub.Parent.ObjName.Equals(sel_pair.Def.ObjName, StringComparison.CurrentCultureIgnoreCase) && sub.SegmentIndex == segmentIndex)
                                 {
                                     new_d = sub;
                                     break;
@@ -1014,7 +1014,7 @@ namespace Sylarel.Digger.ToGround
                             {
                                 new_d = new ToGroundSubDetails();
                                 mainDef.MainDef.CloneTo(new_d);
-                                new_d.SegmentIndex = nearestIndex;
+                                new_d.SegmentIndex = segmentIndex;
                                 new_d.Parent = (DiggerDef_ToGround)sel_pair.Def;
                                 new_d.Pair = sel_pair;
                                 new_d.Parent.SubDefs.Add(new_d);
@@ -1085,13 +1085,13 @@ namespace Sylarel.Digger.ToGround
             if (st == selectedItemType.SubItem)
             {
                 bool changed = false;
-                foreach (ToGroundSubDetails selsel in getSelected_Subs().ToList())
+                foreach (ToGroundSubDetails selSub in getSelected_Subs().ToList())
                     foreach (DiggerDef_ToGround def in _defs)
-                        if (selsel.Parent.ObjName.Equals(def.ObjName, StringComparison.CurrentCultureIgnoreCase))
-                            foreach (ToGroundSubDetails sel in def.SubDefs.ToList())
-                                if (sel.SegmentIndex == selsel.SegmentIndex)
+                        if (selSub.Parent.ObjName.Equals(def.ObjName, StringComparison.CurrentCultureIgnoreCase))
+                            foreach (ToGroundSubDetails sub in def.SubDefs.ToList())
+                                if (sub.SegmentIndex == selSub.SegmentIndex)
                                 {
-                                    def.SubDefs.Remove(sel);
+                                    def.SubDefs.Remove(sub);
                                     changed = true;
                                 }
                 if (changed)

@@ -48,7 +48,7 @@ namespace Sylarel.Digger.ToGround
 
                     var nitem = item.GetCopy();
 
-                    var pSegments = new List<NETPoint>();
+                    var splitPnts = new List<NETPoint>();
                     // Extra points sit half a sampling distance from each segment end, at least
                     // 0.1, but never past a quarter of the segment; e.g. sampling 2 on a 1.6 long
                     // segment gives min(1, 0.4) = 0.4.
@@ -56,32 +56,32 @@ namespace Sylarel.Digger.ToGround
 
                     foreach (var item0 in def.SubDefs)//Add newLevel points...
                     {
-                        var item00 = nitem.Segments[item0.SegmentIndex];
-                        var l = item00.Length;
+                        var seg = nitem.Segments[item0.SegmentIndex];
+                        var l = seg.Length;
                         var iDist = Math.Min(sampleDist, l / 4);
-                        var pnt = item00.InterpolatePoint2D(iDist); pnt.Tag = item0; pSegments.Add(pnt);
-                        pnt = item00.InterpolatePoint2D(l - iDist); pnt.Tag = item0; pSegments.Add(pnt);
+                        var pnt = seg.InterpolatePoint2D(iDist); pnt.Tag = item0; splitPnts.Add(pnt);
+                        pnt = seg.InterpolatePoint2D(l - iDist); pnt.Tag = item0; splitPnts.Add(pnt);
 
                         // Neighbouring segments also get a point near the shared vertex, so a
                         // short segment keeps the neighbour's definition right up to the corner.
-                        var pseg = nitem.GetPreviousSegment(item00);
+                        var pseg = nitem.GetPreviousSegment(seg);
                         if (pseg != null)
                         {
                             var lp = pseg.Length;
                             var ipDist = Math.Min(sampleDist, lp / 4);
-                            pnt = pseg.InterpolatePoint2D(lp - ipDist); pnt.Tag = pseg.Tag; pSegments.Add(pnt);
+                            pnt = pseg.InterpolatePoint2D(lp - ipDist); pnt.Tag = pseg.Tag; splitPnts.Add(pnt);
                         }
 
-                        var nseg = nitem.GetNextSegment(item00);
+                        var nseg = nitem.GetNextSegment(seg);
                         if (nseg != null)
                         {
                             var ln = nseg.Length;
                             var inDist = Math.Min(sampleDist, ln / 4);
-                            pnt = nseg.InterpolatePoint2D(inDist); pnt.Tag = nseg.Tag; pSegments.Add(pnt);
+                            pnt = nseg.InterpolatePoint2D(inDist); pnt.Tag = nseg.Tag; splitPnts.Add(pnt);
                         }
                     }
 
-                    foreach (var item0 in pSegments)
+                    foreach (var item0 in splitPnts)
                         nitem.AddPointIntoNearestSegment2D(item0);
 
                     // After splitting, each new piece takes the tag of the original segment
@@ -151,7 +151,7 @@ namespace Sylarel.Digger.ToGround
 
             // Each detail callback looks up the segment definition nearest the sampled point, so
             // slopes can change per segment.
-            return PlatformBuilder.BuildPlatform(st, def.HelperLinesLayerFiler, _parallelStyleHandler => getSt(plc0, _parallelStyleHandler, def.PllStyle.ToParallelStyle()), plc, plcCode, surface,
+            return PlatformBuilder.BuildPlatform(st, def.HelperLinesLayerFiler, pnt => getSt(plc0, pnt, def.PllStyle.ToParallelStyle()), plc, plcCode, surface,
 
                                //Details of Plc1 (created)...
                                (NETPoint pnt, int level, out bool isLastDetail) => PlatformBuilder.getDetail_plat(getDets(plc0, pnt).PlatformDefinition_LeftOut, level, out isLastDetail),
@@ -247,28 +247,28 @@ namespace Sylarel.Digger.ToGround
                 sgt01.Start.Tag = sgt01;
                 sgt01.End.Tag = sgt01;
 
-                var lux = NETPolyLine.LineUpCorrespondingSegments2D_Groups(new[] { sgt1, sgt01 })[0];
-                var nLen = lux.Segments[0].Length;
+                var linedUp = NETPolyLine.LineUpCorrespondingSegments2D_Groups(new[] { sgt1, sgt01 })[0];
+                var nLen = linedUp.Segments[0].Length;
                 // Points 1% of the first segment's length either side of the joint tell which of
                 // the two segments the sample point lies closer to.
                 var dL = nLen / 100;
 
-                var loLEN = lux.InterpolatePoint2(nLen - dL, false, out var exist);
-                var loLEN2 = lux.InterpolatePoint2(nLen + dL, false, out exist);
+                var pntBefore = linedUp.InterpolatePoint2(nLen - dL, false, out var exist);
+                var pntAfter = linedUp.InterpolatePoint2(nLen + dL, false, out exist);
 
-                var f = pnt.DistanceTo_Squared(loLEN) - pnt.DistanceTo_Squared(loLEN2);
+                var f = pnt.DistanceTo_Squared(pntBefore) - pnt.DistanceTo_Squared(pntAfter);
 
                 if (f < 0)
                 {
-                    sgt = (NETLine)lux.StartPoint.Tag;
+                    sgt = (NETLine)linedUp.StartPoint.Tag;
                     // A difference within 0.1 counts as a tie, i.e. the point sits at the shared
                     // corner; the other segment is kept as a fallback.
-                    if (f.IsZero2(0.1)) sgt2 = (NETLine)lux.EndPoint.Tag;
+                    if (f.IsZero2(0.1)) sgt2 = (NETLine)linedUp.EndPoint.Tag;
                 }
                 else
                 {
-                    sgt = (NETLine)lux.EndPoint.Tag;
-                    if (f.IsZero2(0.1)) sgt2 = (NETLine)lux.StartPoint.Tag;
+                    sgt = (NETLine)linedUp.EndPoint.Tag;
+                    if (f.IsZero2(0.1)) sgt2 = (NETLine)linedUp.StartPoint.Tag;
                 }
             }
             else

@@ -54,8 +54,7 @@ namespace Sylarel.Digger.ToGround
         /// </summary>
         internal void LoadFromDefault()
         {
-            var tmpDef = ToGroundDetails.CreateDefault();
-            tmpDef.CloneTo(this);
+            ToGroundDetails.CreateDefault().CloneTo(this);
         }
 
         #region Ctor
