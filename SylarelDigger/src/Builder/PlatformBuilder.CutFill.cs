@@ -87,7 +87,7 @@ namespace Sylarel.Digger.Builder
                     }
                     finish = true;
                     addExtraPoints(pl, samplingDist, sur);
-                    var pl3 = getPll_CutFill(sur, samplingDist, pl, pllStOnPnt, level, cutDetOnPoint, fillDetOnPoint, out var isLastDetail, out var foundLonelySegBegin, out var platformRefLines, out var reflines22_extra, onBeforeGetParallel);
+                    var pl3 = getPll_CutFill(sur, samplingDist, pl, pllStOnPnt, level, cutDetOnPoint, fillDetOnPoint, out var isLastDetail, out var allSnappedToSur, out var refLines, out var refLines_extra, onBeforeGetParallel);
                     // An offset identical to its input means no point moved, so the loop has
                     // converged. A level the parallel routine cannot offset ends it as well.
                     if (pl3 == null || pl.Equivalent3D(pl3))
@@ -104,7 +104,7 @@ namespace Sylarel.Digger.Builder
                     addExtraPoints(pl3, samplingDist, sur);
                     // The loop runs again only if some point is still off the ground and the
                     // parallel routine did not meet the surface.
-                    if (!foundLonelySegBegin)
+                    if (!allSnappedToSur)
                     {
                         copySt(pl3, sur, out var surUnreached);
                         if (surUnreached)
@@ -112,14 +112,14 @@ namespace Sylarel.Digger.Builder
                             finish = false;
                         }
                     }
-                    foreach (var rl in platformRefLines)
+                    foreach (var rl in refLines)
                     {
                         if (!rl.Length_Squared.IsZero())
                         {
                             pllRefLines.Add(rl);
                         }
                     }
-                    foreach (var rl in reflines22_extra)
+                    foreach (var rl in refLines_extra)
                     {
                         if (!rl.Length_Squared.IsZero())
                         {
@@ -151,12 +151,12 @@ namespace Sylarel.Digger.Builder
                 //Cut fill çakışmasını önlemek için
                     if (codeLines.Count > 1)
                 {
-                    var last_detLines = codeLines.Last();
+                    var last_codeLines = codeLines.Last();
                     for (int k = 0, to = codeLines.Count - 1; k < to; k++)
                     {
                         foreach (var pl1 in codeLines[k])
                         {
-                            foreach (var pl2 in last_detLines)
+                            foreach (var pl2 in last_codeLines)
                             {
                                 if (pl2.CODE.Equals2(pl1.CODE, StringComparison.CurrentCultureIgnoreCase))
                                 {
@@ -199,14 +199,14 @@ namespace Sylarel.Digger.Builder
                 var result = new List<RelativeCodePolyLine>();
                 foreach (var key in dicAdd.Keys)
                 {
-                    var pnts = new List<NETPolyLine>();
+                    var pieces = new List<NETPolyLine>();
                     foreach (var pl2 in dicAdd[key])
                     {
-                        pnts.Add(pl2);
+                        pieces.Add(pl2);
                     }
 
 
-                    var pls = NETPolyLine.LineUpCorrespondingPolylines3D_Groups(pnts);
+                    var pls = NETPolyLine.LineUpCorrespondingPolylines3D_Groups(pieces);
                     foreach (var pl2 in pls)
                     {
                         result.Add(new RelativeCodePolyLine(pl2, key));

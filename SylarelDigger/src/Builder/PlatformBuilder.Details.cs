@@ -89,9 +89,8 @@ namespace Sylarel.Digger.Builder
             var lastPntToCalc2 = det2.PolyLine.EndPoint * ratio2;
             var lastPntToCalc = lastPntToCalc1 + lastPntToCalc2;
             var det = new RelativeDetail_dXdZ();
-            var lastPntToCalc2_ = lastPntToCalc;
-            var deltaZ = lastPntToCalc2_.Y;
-            var deltaX = lastPntToCalc2_.X;
+            var deltaZ = lastPntToCalc.Y;
+            var deltaX = lastPntToCalc.X;
             det.DeltaZ_Text = deltaZ.ConvertToString();
             det.DeltaX_Text = deltaX.ConvertToString();
             det.Code = ratio1 > ratio2 ? det1.Code : det2.Code;

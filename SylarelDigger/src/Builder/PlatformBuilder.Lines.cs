@@ -82,7 +82,7 @@ namespace Sylarel.Digger.Builder
                         }
                     }
                     fillEmptyCodes(pl1);
-                    copySt(pl1, sur, out var cs_1);
+                    copySt(pl1, sur, out var _);
                 }
                 return pl1;
             }
@@ -452,9 +452,8 @@ namespace Sylarel.Digger.Builder
         }
     static    RelativeCodePolyLine getPll_Plat(double samplingDist, NETPolyLine pl, NETPolyLine.ParallelStyleOnPoint pllStOnPnt, int level, DetHandler detOnPnt, out bool isLastDetail, out List<NETLine> pllRefLines, out List<NETLine> pllRefLines_extra, OnBeforeGetParallelHandler onBeforeGetParallel)
         {
-            var nx = BuildRelativeLine(pl, pllStOnPnt, level, samplingDist, (NETPoint pnt, int level1, out bool isLastDetail1) => detOnPnt(pnt, level1, out isLastDetail1), null, out isLastDetail, out var _,
+            return BuildRelativeLine(pl, pllStOnPnt, level, samplingDist, (NETPoint pnt, int level1, out bool isLastDetail1) => detOnPnt(pnt, level1, out isLastDetail1), null, out isLastDetail, out var _,
                 out pllRefLines, out pllRefLines_extra, onBeforeGetParallel);
-            return nx;
            
         }
         internal static void GradeToSurface(NETPolyLine baseLine,
@@ -485,19 +484,19 @@ namespace Sylarel.Digger.Builder
                     // that lies on the edge within Epsilon is then given the surface Z too.
                     edge.InterpolateToSurface(sur, NETUtils.Geometry.Manager.PolyLineInterpolateStyle.ByXY);
                     double tol = gConstants.Epsilon;
-                    var holes = new List<NETPolyLine>();
+                    var lines = new List<NETPolyLine>();
                     foreach (var x in codeLines.NullProof())
                     {
                         foreach (var a in (x.NullProof()))
                         {
-                            holes.Add(a);
+                            lines.Add(a);
                         }
                     }
                     foreach (var a in detailLines.NullProof())
                     {
-                        holes.Add(a);
+                        lines.Add(a);
                     }
-                    foreach (var baseLn in holes)
+                    foreach (var baseLn in lines)
                     {
                         if (baseLn != edge)
                         {

@@ -72,7 +72,7 @@ namespace Sylarel.Digger.Builder
 
             List<RelativeCodePolyLine> detLines; 
             List<List<RelativeCodePolyLine>> codeLines;
-            List<NETLine> pllRefLines, reflines_extra;
+            List<NETLine> pllRefLines, pllRefLines_extra;
             RelativeCodePolyLine lastLine;
             bool foundTempLastPlatformLine;
             var refLines = new List<NETLine>();
@@ -88,7 +88,7 @@ namespace Sylarel.Digger.Builder
                         cutDetOnPoint_LeftOut,
                         fillDetOnPoint_LeftOut,
                         samplingDist,
-                    out detLines, out codeLines, out pllRefLines, out reflines_extra, out lastLine, out foundTempLastPlatformLine, onBeforeGetParallel_forPlatform, onBeforeGetParallel_forCutFill);
+                    out detLines, out codeLines, out pllRefLines, out pllRefLines_extra, out lastLine, out foundTempLastPlatformLine, onBeforeGetParallel_forPlatform, onBeforeGetParallel_forCutFill);
 
                     // An area style whose closed outer line produced no lines at all and never
                     // graded to ground would leave the triangulation without a boundary. A 0.05
@@ -108,7 +108,7 @@ namespace Sylarel.Digger.Builder
                     detLines_LeftOut.AddRange(detLines);
                     codeLines_LeftOut.AddRange(codeLines);
                     refLines.AddRange(pllRefLines);
-                    refLines_extra.AddRange(reflines_extra);
+                    refLines_extra.AddRange(pllRefLines_extra);
                     // For an area, every outer result becomes its own boundary. Otherwise only the
                     // last one is kept, to be joined with the inner result into one closed ring.
                     if (st.IsArea())
@@ -125,7 +125,7 @@ namespace Sylarel.Digger.Builder
                 var ins_db = new List<RelativeCodePolyLine>();
                 foreach (var pl in ins)
                 {
-                    List<RelativeCodePolyLine> detLines1; List<List<RelativeCodePolyLine>> codeLines1; List<NETLine> pllRefLines1, reflines_extra1;
+                    List<RelativeCodePolyLine> detLines1; List<List<RelativeCodePolyLine>> codeLines1; List<NETLine> pllRefLines1, pllRefLines_extra1;
                     RelativeCodePolyLine lastLine1; bool foundTempLastPlatformLine1;
                     _buildPlatform(false, 
                         pllStOnPnt, 
@@ -134,12 +134,12 @@ namespace Sylarel.Digger.Builder
                         cutDetOnPoint_RightIn,
                         fillDetOnPoint_RightIn,
                         samplingDist,
-                        out detLines1, out codeLines1, out pllRefLines1, out reflines_extra1, out lastLine1, out foundTempLastPlatformLine1, onBeforeGetParallel_forPlatform, onBeforeGetParallel_forCutFill);
+                        out detLines1, out codeLines1, out pllRefLines1, out pllRefLines_extra1, out lastLine1, out foundTempLastPlatformLine1, onBeforeGetParallel_forPlatform, onBeforeGetParallel_forCutFill);
                     
                     detLines_RightIn.AddRange(detLines1);
                     codeLines_RightIn.AddRange(codeLines1);
                     refLines.AddRange(pllRefLines1);
-                    refLines_extra.AddRange(reflines_extra1);
+                    refLines_extra.AddRange(pllRefLines_extra1);
 
                     if (lastLine1 != null)
                     {
@@ -193,7 +193,7 @@ namespace Sylarel.Digger.Builder
                 }
                 // Evaluates to 0.1. An extra reference segment is kept only if either end lies
                 // within this distance of an edge or hole.
-                const double r5_5 = (5.0 / 5.0) * 0.1;
+                const double extraSegBuffer = (5.0 / 5.0) * 0.1;
                 foreach (var pl in refLines_extra)
                 {
                     var addedSegs = pl.GetAsPolyLine();
@@ -207,8 +207,8 @@ namespace Sylarel.Digger.Builder
                             {
                                 if (baseLn != null)
                                 {
-                                    if (baseLn.IsOnAnySegment2D_Buffer(seg.Start, r5_5) ||
-                                        baseLn.IsOnAnySegment2D_Buffer(seg.End, r5_5))
+                                    if (baseLn.IsOnAnySegment2D_Buffer(seg.Start, extraSegBuffer) ||
+                                        baseLn.IsOnAnySegment2D_Buffer(seg.End, extraSegBuffer))
                                     {
                                         map.Add(seg, true);
                                         break;
@@ -240,15 +240,15 @@ namespace Sylarel.Digger.Builder
                     {
                         foreach (var d in ins_db)
                         {
-                            var outPl4_1 = d.GetCopy();
-                            outPl4_1.AddExtraPoints2D(samplingDist);
-                            var holeSegs_5 = outPl4_1.Segments.ToList();
-                            holeSegs_5.AddRange(addedSegs2);
-                            var sur_5 = NETUtils.Geometry.Utils.Delaunay.Delaunay2D_LineConstraints(outPl4_1.Points_UniqueRef.Concat(helpPnts), holeSegs_5, new NETPolyLine[] { outPl4_1 }.GetEnumerable(), null, "", 0.0, true);
-                            var nPnts = outPl4_1.GetSurface2_QualityMesh(false).Points_UniqueRef;
-                            foreach (var nPnt1 in nPnts)
+                            var ring = d.GetCopy();
+                            ring.AddExtraPoints2D(samplingDist);
+                            var ringSegs = ring.Segments.ToList();
+                            ringSegs.AddRange(addedSegs2);
+                            var ringSur = NETUtils.Geometry.Utils.Delaunay.Delaunay2D_LineConstraints(ring.Points_UniqueRef.Concat(helpPnts), ringSegs, new NETPolyLine[] { ring }.GetEnumerable(), null, "", 0.0, true);
+                            var nPnts = ring.GetSurface2_QualityMesh(false).Points_UniqueRef;
+                            foreach (var nPnt in nPnts)
                             {
-                                sur_5.InterpolatePoint2(nPnt1, true);
+                                ringSur.InterpolatePoint2(nPnt, true);
                             }
                             pnts.AddRange(nPnts);
                         }
@@ -258,14 +258,14 @@ namespace Sylarel.Digger.Builder
                     // Evaluates to 0.01. Any point lying within this distance of the original
                     // platform line takes the Z of its orthogonal projection onto that line, so
                     // the surface follows the design line exactly.
-                    const double r5 = (5.0 / 5.0) * 0.01;
+                    const double platformLineBuffer = (5.0 / 5.0) * 0.01;
                     var orthoFlag = false;
                     foreach (var pnt in pnts.Concat(segs.GetAllPoints()).Concat(outs2.GetAllPoints()).Concat(ins2.GetAllPoints()).Concat(edges.GetAllPoints()).Concat(helpPnts))
                     {
-                        var ln = plc.GetNearestSegment2D_Ext(pnt.X, pnt.Y, r5);
+                        var ln = plc.GetNearestSegment2D_Ext(pnt.X, pnt.Y, platformLineBuffer);
                         if (ln != null)
                         {
-                            if (ln.IsOn_Segment_Buffer(pnt, r5))
+                            if (ln.IsOn_Segment_Buffer(pnt, platformLineBuffer))
                             {
                                 var ortho = ln.GetNearestOrthogonalPoint3D(pnt, ref orthoFlag, gConstants.Epsilon);
                                 pnt.Z = ortho.Z;

@@ -22,7 +22,6 @@ namespace Sylarel.Digger.Section
         #endregion
         public static void BuildSection(string cmdCaption)
         {
-            var pass_CmdCaption = cmdCaption;
             if (axesSelector == null)
             {
                 // The selector returns no highlighters; only the chosen axes matter for the
@@ -34,7 +33,7 @@ namespace Sylarel.Digger.Section
                 };
             }
             Sylarel.Surface.Section.SectionManager.BuildSection(
-                       pass_CmdCaption,
+                       cmdCaption,
                        axesSelector,
                        () =>
                        {

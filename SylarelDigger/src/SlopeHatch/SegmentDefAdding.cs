@@ -32,8 +32,6 @@ namespace Sylarel.Digger.SlopeHatch
             DiggerProject project = DiggerProject.ReadFromActiveNCZ();
             var pairs = project.FindPairs().ToList();
 
-            var error = string.Empty;
-
             // With no pairs there are no codes to offer, so the dialog is skipped entirely.
             if (pairs.Count == 0) { return DiggerManager.CLCodeCollection; } 
 

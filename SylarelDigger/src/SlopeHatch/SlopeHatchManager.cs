@@ -20,16 +20,16 @@ namespace Sylarel.Digger.SlopeHatch {
 					ml.ml_string(133, "Şev çigilerinin oluşturulabilmesi için NetSurf modülünün yüklü olması gerekmektedir.").NC_Message(Sylarel.Interop.Extensions.StringLi.NC_MessageType.Error);
 					return;
 				}
-				var v = nc.SelectNETPolyLines(ml.ml_string(136, "Şev üstü çizgisini seçin..."), 1);
+				var topLines = nc.SelectNETPolyLines(ml.ml_string(136, "Şev üstü çizgisini seçin..."), 1);
 				// Cancelling either selection returns without drawing; only the first selected
 				// polyline is used each time.
-				if (v.Count > 0) {
-					var v2 = nc.SelectNETPolyLines(ml.ml_string(137, "Şev altı çizgisini seçin..."), 1);
-					if (v2.Count > 0) {
+				if (topLines.Count > 0) {
+					var bottomLines = nc.SelectNETPolyLines(ml.ml_string(137, "Şev altı çizgisini seçin..."), 1);
+					if (bottomLines.Count > 0) {
 						// The edit dialog is owned by the main window handle; its returned
 						// settings are passed straight to hatching.
 						var p = sh.Edit(((System.IntPtr)NETUtils.Shared.SylarelMainFormHandle).ToInt32(), 0);
-						sh.Hatch2(v[0], v2[0], p);
+						sh.Hatch2(topLines[0], bottomLines[0], p);
 					}
 				}
 			}

@@ -40,15 +40,15 @@ namespace Sylarel.Digger.SlopeHatch
                 {
                     // A null result here means the hatch feature is unavailable, which is reported
                     // on the message bar instead of opening a dialog.
-                    var _params = SylarelApplication.Current.Sylarel.CreateSlopeHatch();
+                    var sh = SylarelApplication.Current.Sylarel.CreateSlopeHatch();
 
                     var tParams = new TSlopeHatchParamsWrapper();
 
-                    if (_params != null)
+                    if (sh != null)
                     {
                         // The main form handle parents the dialog; the edited parameters are
                         // wrapped in a fresh wrapper rather than written into the incoming value.
-                        tParams.Params = _params.Edit(((IntPtr)Shared.SylarelMainFormHandle).ToInt32(), 0);
+                        tParams.Params = sh.Edit(((IntPtr)Shared.SylarelMainFormHandle).ToInt32(), 0);
                         return tParams;
                     }
 

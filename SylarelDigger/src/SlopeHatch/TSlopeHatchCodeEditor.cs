@@ -23,7 +23,7 @@ namespace Sylarel.Digger.SlopeHatch
             
             if (context != null && context.Instance != null && provider != null)
             {
-                SegmentDefAdding locatorCodesWrapper = new SegmentDefAdding();
+                SegmentDefAdding segmentDefAdding = new SegmentDefAdding();
 
                 // With a saved file, its codes become the dialog's preselection; the file is then
                 // fully rewritten with the result.
@@ -43,7 +43,7 @@ namespace Sylarel.Digger.SlopeHatch
 
                     // A cancelled dialog returns the collection just loaded, so the file is
                     // rewritten with the same codes.
-                    DiggerManager.CLCodeCollection = locatorCodesWrapper.GetSegmentDefCodes();
+                    DiggerManager.CLCodeCollection = segmentDefAdding.GetSegmentDefCodes();
 
                     using (StreamWriter sw = new StreamWriter(DiggerManager.CLFilePath, false))
                     {
@@ -56,7 +56,7 @@ namespace Sylarel.Digger.SlopeHatch
 
                 else
                 {
-                    DiggerManager.CLCodeCollection = locatorCodesWrapper.GetSegmentDefCodes();
+                    DiggerManager.CLCodeCollection = segmentDefAdding.GetSegmentDefCodes();
 
                     if (DiggerManager.CLCodeCollection.Count > 0)
                     {
@@ -75,8 +75,7 @@ namespace Sylarel.Digger.SlopeHatch
 
             // Any edit ends with a new wrapper as the value, regardless of which codes were
             // chosen.
-            TSlopeHatchCodeWrapper tallyCodesWrapper = new TSlopeHatchCodeWrapper();
-            value = tallyCodesWrapper;
+            value = new TSlopeHatchCodeWrapper();
 
             return base.EditValue(context, provider, value);
         }

@@ -62,7 +62,7 @@ namespace Sylarel.Digger.Surface {
 				foreach (var v in arr)
 					mNCZ.Add(new Sylarel.Surface.Model.SurfaceModelItem(true, v.Name, "Z={0}".FormatWith(v.ZeroZ.ToString2(NETUtils.SettingsNET.SylarelSensibilityType.Sensibility_Minimum_Print))));
 			}
-			bool f;
+			bool found;
 			var ls = SystemCollectionsGenericExtensions.AddRange2(new List<string>(), new string[] {
 				DiggerManager.GetLayerName(DiggerManager.DiggerLayer.Surface_Cut),
 				DiggerManager.GetLayerName(DiggerManager.DiggerLayer.Surface_Fill)
@@ -77,15 +77,15 @@ namespace Sylarel.Digger.Surface {
 			// the front.
 			mNCZ.Reverse();
 			foreach (var a in mNCZ) {
-				f = false;
+				found = false;
 				// An item already in the loaded model keeps its place and only takes the new
 				// filter; only the first name match is updated.
 				foreach (var b in mNC.GetItemsByName(a.Name)) {
 					b.Filter = a.Filter;
-					f = true;
+					found = true;
 					break;
 				}
-				if (!f)
+				if (!found)
 					mNC.Insert(0, a);
 			}
 			// Sorting after the merge puts loaded and new items in one order.

@@ -122,30 +122,30 @@ namespace Sylarel.Digger.Utils
             }
             PD_File_Category cut_sub = null;
             var cutDefUniq = new Dictionary<string, bool>();
-            foreach (string text2 in prj_cutDefs)
+            foreach (string text in prj_cutDefs)
             {
-                if (!cutDefUniq.ContainsKey(text2))
+                if (!cutDefUniq.ContainsKey(text))
                 {
-                    cutDefUniq.Add(text2, true);
+                    cutDefUniq.Add(text, true);
                     createOrGetSub(parent, initialDisplaySide, ref cut_cat, ref cut_sub, ml.ml_string(111, "YARMA"));
-                    PD_File_Definition item2 = PD_File_Definition.Create(text2);
-                    item2.Statement = ml.ml_string(110, "Proje'den kullanılmış tanım.");
-                    item2.Name = text2;
-                    cut_sub.Definitions.Add(item2);
+                    PD_File_Definition item = PD_File_Definition.Create(text);
+                    item.Statement = ml.ml_string(110, "Proje'den kullanılmış tanım.");
+                    item.Name = text;
+                    cut_sub.Definitions.Add(item);
                 }
             }
             PD_File_Category fill_sub = null;
             var fillDefUniq = new Dictionary<string, bool>();
-            foreach (string text3 in prj_fillDefs)
+            foreach (string text in prj_fillDefs)
             {
-                if (!fillDefUniq.ContainsKey(text3))
+                if (!fillDefUniq.ContainsKey(text))
                 {
-                    fillDefUniq.Add(text3, true);
+                    fillDefUniq.Add(text, true);
                     createOrGetSub(parent, initialDisplaySide, ref fill_cat, ref fill_sub, ml.ml_string(112, "DOLGU"));
-                    PD_File_Definition item3 = PD_File_Definition.Create(text3);
-                    item3.Statement = ml.ml_string(110, "Proje'den kullanılmış tanım.");
-                    item3.Name = text3;
-                    fill_sub.Definitions.Add(item3);
+                    PD_File_Definition item = PD_File_Definition.Create(text);
+                    item.Statement = ml.ml_string(110, "Proje'den kullanılmış tanım.");
+                    item.Name = text;
+                    fill_sub.Definitions.Add(item);
                 }
             }
         }

@@ -27,21 +27,21 @@ namespace Sylarel.Digger.Volume
         {
             // Stays null outside the Sylarel77 build, so the base manager then gets no
             // per-definition cut/fill lines.
-            Dictionary<string, NETPolyLine> dicc = null;
+            Dictionary<string, NETPolyLine> cutFillDic = null;
 
             if (Shared.IsSylarel77)
             {
                 var project = DiggerProject.ReadFromActiveNCZ();
 
                 var pairs = project.FindPairs().ToList();
-                dicc = new Dictionary<string, NETPolyLine>();
+                cutFillDic = new Dictionary<string, NETPolyLine>();
 
                 foreach (var item in pairs)
                 {
                     // Pair names are dictionary keys; only the first pair with a given name keeps
                     // its polyline, later duplicates are skipped.
-                    if (dicc.ContainsKey(item.Name)) { continue; }
-                    dicc.Add(item.Name, item.Polyline);
+                    if (cutFillDic.ContainsKey(item.Name)) { continue; }
+                    cutFillDic.Add(item.Name, item.Polyline);
                 }
             }
 
@@ -60,7 +60,7 @@ namespace Sylarel.Digger.Volume
                 () => DiggerManager.GetLinesLayerIndexes().ToArray(),
                 autoStyle: Sylarel.Surface.Section.WAutoStyle.OnlyBasedDepth,
                 volReportSt: DiggerManager.ProcessSettings.ReportSt,
-                cutFillDic: dicc);
+                cutFillDic: cutFillDic);
 
             // The volume page is added after the calculation has completed, so it reflects the new
             // results.
@@ -95,7 +95,7 @@ namespace Sylarel.Digger.Volume
                     foreach (var item in pairs) { his.AddObjects(item.BaseLine); }
 
                     var sylarel = SylarelApplication.Current.Sylarel;
-                    int index2 = sylarel.CreateOrGetNCZLayerIndex(Constants.LAYERNAME_AXIS, System.Drawing.Color.Green);
+                    int axisLayerIndex = sylarel.CreateOrGetNCZLayerIndex(Constants.LAYERNAME_AXIS, System.Drawing.Color.Green);
 
                     if (pairs.Count > 0)
                     {
@@ -104,7 +104,7 @@ namespace Sylarel.Digger.Volume
                         // pairs[i] in the loop below.
                         foreach (var pair in pairs) { curvePolygons.Add(pair.BaseLine.ToNETPolyLine(true)); }
 
-                        foreach (var item in sylarel.GetSylarelObjects(index2).ToNETPolyLine(true))
+                        foreach (var item in sylarel.GetSylarelObjects(axisLayerIndex).ToNETPolyLine(true))
                         {
                             Axis axis = new Axis(item);
                             for (int i = 0; i < pairs.Count; i++)
@@ -146,7 +146,7 @@ namespace Sylarel.Digger.Volume
                                 // New axes must land on the axis layer to be found on retry; the
                                 // finally restores the user's working layer even if drawing or
                                 // recursion throws.
-                                sylarel.GetLayerManager().CurNumLayer = index2;
+                                sylarel.GetLayerManager().CurNumLayer = axisLayerIndex;
                                 SylarelApplication.Current.SylarelCommandEx("EXECUTE_SYLAREL_COMMAND NC32,10013");
                                 return SelectAxesFromSylarel(message, pairs);
 
