@@ -340,7 +340,7 @@ namespace Sylarel.Digger.PntBased
         /// Returns an existing detail within the squared snap tolerance of the nearest base line
         /// point, or a new unattached detail at that point; null when no pair or no point is found.
         /// </summary>
-        internal PntBasedDetails CreateOfGetNearestDet(double x, double y, double snapToExistingDistToleranceSQ, out double distSQ, out bool exists)
+        internal PntBasedDetails CreateOrGetNearestDet(double x, double y, double snapToExistingDistToleranceSQ, out double distSQ, out bool exists)
         {
             distSQ = double.MaxValue;
             exists = false;

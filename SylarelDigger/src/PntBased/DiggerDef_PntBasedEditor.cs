@@ -887,10 +887,9 @@ namespace Sylarel.Digger.PntBased
                         foreach (var def in _defs)
                             if (def != null)
                             {
-
                                 double minD_;
                                 bool exists_;
-                                var det = def.CreateOfGetNearestDet(pnt.X, pnt.Y, mywalkerSizeH, out minD_, out exists_);
+                                var det = def.CreateOrGetNearestDet(pnt.X, pnt.Y, mywalkerSizeH, out minD_, out exists_);
                                 if (minD_ < minD)
                                 {
                                     exists = exists_;
@@ -946,7 +945,7 @@ namespace Sylarel.Digger.PntBased
                         // The search radius is only the tolerance, to test whether a detail
                         // already sits exactly at the snapped point. The move happens only when
                         // exists is false.
-                        selectedDef.CreateOfGetNearestDet(pnt.X, pnt.Y, gConstants.Epsilon, out distSQ, out exists);
+                        selectedDef.CreateOrGetNearestDet(pnt.X, pnt.Y, gConstants.Epsilon, out distSQ, out exists);
 
                         if (!exists)
                         {

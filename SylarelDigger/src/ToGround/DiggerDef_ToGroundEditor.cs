@@ -1043,31 +1043,31 @@ namespace Sylarel.Digger.ToGround
         class _walkerer : IDisposable
         {
             DiggerDef_ToGroundEditor _owner;
-            HiStyle? oldSt1;
-            HiStyle? oldSt2;
-            HiStyle? oldSt3;
+            HiStyle? oldStActive;
+            HiStyle? oldStSeg;
+            HiStyle? oldStActiveOrange;
             public _walkerer(DiggerDef_ToGroundEditor owner)
             {
                 _owner = owner;
                 _owner.init_hiSeg_ifRequired();
-                oldSt1 = _owner.hiActive == null ? (HiStyle?)null : _owner.hiActive.Style;
-                oldSt2 = _owner.hiSeg == null ? (HiStyle?)null : _owner.hiSeg.Style;
-                oldSt3 = _owner.hiActiveOrange == null ? (HiStyle?)null : _owner.hiActiveOrange.Style;
-                if (oldSt1 != null)
+                oldStActive = _owner.hiActive == null ? (HiStyle?)null : _owner.hiActive.Style;
+                oldStSeg = _owner.hiSeg == null ? (HiStyle?)null : _owner.hiSeg.Style;
+                oldStActiveOrange = _owner.hiActiveOrange == null ? (HiStyle?)null : _owner.hiActiveOrange.Style;
+                if (oldStActive != null)
                     _owner.hiActive.Style = HiStyle.White;
-                if (oldSt2 != null)
+                if (oldStSeg != null)
                     _owner.hiSeg.Style = HiStyle.White;
-                if (oldSt3 != null)
+                if (oldStActiveOrange != null)
                     _owner.hiActiveOrange.Style = HiStyle.White;
             }
             public void Dispose()
             {
-                if (oldSt1 != null)
-                    _owner.hiActive.Style = oldSt1.Value;
-                if (oldSt2 != null)
-                    _owner.hiSeg.Style = oldSt2.Value;
-                if (oldSt3 != null)
-                    _owner.hiActiveOrange.Style = oldSt3.Value;
+                if (oldStActive != null)
+                    _owner.hiActive.Style = oldStActive.Value;
+                if (oldStSeg != null)
+                    _owner.hiSeg.Style = oldStSeg.Value;
+                if (oldStActiveOrange != null)
+                    _owner.hiActiveOrange.Style = oldStActiveOrange.Value;
             }
         }
         IDisposable begin_walkerHighlighting()

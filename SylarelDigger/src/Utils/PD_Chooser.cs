@@ -34,7 +34,7 @@ namespace Sylarel.Digger.Utils
         /// dialog is cancelled.
         /// </summary>
         public static bool Edit(int handle, PD_Chooser.PDType type, PD_Chooser.PDSide initialDisplaySide,
-            string initialDefinition, out string value, prjDefHandler e)
+            string initialDefinition, out string value, prjDefHandler prjDefs)
         {
             string title = string.Empty;
             switch (type)
@@ -52,7 +52,7 @@ namespace Sylarel.Digger.Utils
                     // Only the three PDType values are handled; any other value throws.
                     throw new NotImplementedException();
             }
-            bool result = PD_Chooser.Show(handle, NetproManager.Manager.PDFileName, title, initialDefinition, initialDisplaySide, out value, string.Empty, e);
+            bool result = PD_Chooser.Show(handle, NetproManager.Manager.PDFileName, title, initialDefinition, initialDisplaySide, out value, string.Empty, prjDefs);
             value = MathParser.ReplaceVariable(value, "-D", "-2");
             value = MathParser.ReplaceVariable(value, "D", "-2");
             return result;
@@ -154,12 +154,12 @@ namespace Sylarel.Digger.Utils
         /// The project callback is optional; with a null callback only the shared catalogue is
         /// shown.
         /// </summary>
-        private static bool Show(int handle, string fileName, string rootCategoryFilter, string initialDefinition, PD_Chooser.PDSide initialDisplaySide, out string result, string windowCaption, prjDefHandler e)
+        private static bool Show(int handle, string fileName, string rootCategoryFilter, string initialDefinition, PD_Chooser.PDSide initialDisplaySide, out string result, string windowCaption, prjDefHandler prjDefs)
         {
             Netpro.PlatformDefinitions.PD_Chooser pD_Chooser = new Netpro.PlatformDefinitions.PD_Chooser();
-            if (e != null)
+            if (prjDefs != null)
             {
-                e(out var prj_platDefs, out var prj_cutDefs, out var prj_fillDefs);
+                prjDefs(out var prj_platDefs, out var prj_cutDefs, out var prj_fillDefs);
                 PD_Chooser.createCustomDefs(pD_Chooser, (int)initialDisplaySide, prj_platDefs, prj_cutDefs, prj_fillDefs);
             }
             return pD_Chooser.Show(NetproManager.Manager.PRJFileName, handle, fileName, rootCategoryFilter, initialDefinition, initialDisplaySide, out result, windowCaption);
